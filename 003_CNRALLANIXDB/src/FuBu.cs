@@ -1,0 +1,236 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.Caching;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Text;
+
+namespace CN.RALLANIX.DB
+{
+    /// <summary>
+    /// 车票转让/求购信息
+    /// </summary>
+    public class fubu : DataAccess
+    {
+        #region "addPiao-添加车票信息"
+
+        public void addPiao(int infoType, string checi, string chufazhan, string daodazhan, string xibie, int piaoNum, string fadate, string nowCity, string tel, string memo, int comefrom, string lastid)
+        {
+           
+            DataView dv = dataView("select '' from epiao where infotype="+infoType+" and checi='" + SqlSafe.Text(checi) + "' and chufazhan='" + SqlSafe.Text(chufazhan) + "' and daodazhan='" + SqlSafe.Text(daodazhan) + "' and xibie='" + SqlSafe.Text(xibie) + "' and piaonum=" + piaoNum + " and  fadate='" + SqlSafe.Text(fadate) + "' and [memo]='" + SqlSafe.Text(memo) + "' and lastid='" + SqlSafe.Text(lastid) + "'");
+            if (dv.Count > 1)
+            {
+                ExecuteSqlWithTransaction("update  epiao set infotype="+infoType+",checi='" + SqlSafe.Text(checi) + "',chufazhan='" + SqlSafe.Text(chufazhan) + "',daodazhan='" + SqlSafe.Text(daodazhan) + "',xibie='" + SqlSafe.Text(xibie) + "',piaonum=" + piaoNum + ",  fadate='" + SqlSafe.Text(fadate) + "',[memo]='" + SqlSafe.Text(memo) + "' where lastid='" + SqlSafe.Text(lastid) + "'");
+            }
+            else
+            {
+                ExecuteSqlWithTransaction("insert into epiao (infoType,checi,chufazhan,daodazhan,xibie,piaoNum,fadate,nowcity,tel,[memo],comefrom,lastid) values  ("+infoType+",'" + SqlSafe.Text(checi) + "','" + SqlSafe.Text(chufazhan) + "','" + SqlSafe.Text(daodazhan) + "','" + SqlSafe.Text(xibie) + "'," + piaoNum + ",'" + SqlSafe.Text(fadate) + "','" + SqlSafe.Text(nowCity) + "','" + SqlSafe.Text(tel) + "','" + SqlSafe.Text(memo) + "'," + comefrom + ",'" + SqlSafe.Text(lastid) + "')");
+
+            }
+            shengch(infoType, checi, chufazhan, daodazhan, xibie, piaoNum, fadate, nowCity, tel, memo, comefrom, lastid);
+        }
+        public void updatePiao(int infoType, string checi, string chufazhan, string daodazhan, string xibie, int piaoNum, string fadate, string nowCity, string tel, string memo, int comefrom, string lastid)
+        {
+
+            ExecuteSqlWithTransaction("update  epiao set infotype=" + infoType + ",checi='" + SqlSafe.Text(checi) + "',chufazhan='" + SqlSafe.Text(chufazhan) + "',daodazhan='" + SqlSafe.Text(daodazhan) + "',xibie='" + SqlSafe.Text(xibie) + "',piaonum=" + piaoNum + ",  fadate='" + SqlSafe.Text(fadate) + "',[memo]='" + SqlSafe.Text(memo) + "' where lastid='" + SqlSafe.Text(lastid) + "'");
+          
+        }
+        
+        /// <summary>
+        /// 根据lastid删除
+        /// </summary>
+        /// <param name="lastid"></param>
+        public void delPiao(string lastid)
+        {
+            ExecuteSqlWithTransaction("delete from epiao where  lastid='" + SqlSafe.Text(lastid) + "'");
+            
+        }
+
+        /// <summary>
+        /// 根据id删除
+        /// </summary>
+        /// <param name="id"></param>
+        public void delPiaoID(string id)
+        {
+            ExecuteSqlWithTransaction("delete from epiao where  id=" + SqlSafe.Number(id) + "");
+
+        }
+        /// <summary>
+        /// 获取前几条数据，按信息类型
+        /// </summary>
+        public SqlDataReader getEpiao(int topCount, int itype)
+        {
+            string strSql;
+            SqlDataReader dr;
+            strSql ="select top "+ topCount+" * from epiao where  infotype="+itype+" order by id desc, fadate desc";
+            dr = dataReader(strSql);
+            return dr;
+        }
+        /// <summary>
+        /// 获取前几条数据
+        /// </summary>
+        public DataView getDEpiao(int topCount, int itype)
+        {
+            string strSql;
+            DataView dv;
+            strSql = "select top " + topCount + " * from epiao where  infotype=" + itype + " order by id desc, fadate desc";
+            dv = dataView(strSql);
+            return dv;
+        }
+        /// <summary>
+        /// 查看某个出发站到达站的发布信息
+        /// </summary>
+        /// <param name="chufa"></param>
+        /// <param name="daoda"></param>
+        public DataView Czpiao(string chufa,string daoda)
+        {
+            
+            string strWhere="";
+             string today = DateTime.Today.Year.ToString()+"-"
+                +DateTime.Today.Month.ToString()+"-"
+                +DateTime.Today.Day.ToString();
+            strWhere = "select  * from epiao where  fadate>'" + today + "' and chufazhan='" + SqlSafe.Text(chufa) + "' and daodazhan='" + SqlSafe.Text(daoda) + "'    order by fadate desc, id desc";
+            DataView dv = dataView(strWhere);
+            return dv;
+
+        }
+
+        public DataView Epiao_list()
+        {
+            string today = DateTime.Today.Year.ToString()+"-"
+                +DateTime.Today.Month.ToString()+"-"
+                +DateTime.Today.Day.ToString();
+            
+            return dataView("select id,infotype,chufazhan+'到'+daodazhan+' 发车日期：'+fadate as echufa ,'epiao/'+fadate+'/'+lastid+'.html' as eurl from epiao  order by fadate desc,id desc");
+        }
+        //生成静态页
+        private void shengch(int infoType, string checi, string chufazhan, string daodazhan, string xibie, int piaoNum, string fadate, string nowCity, string tel, string memo, int comefrom, string lastid)
+        {
+            CN.RALLANIX.COMP.FileControl fc = new COMP.FileControl();
+            string id="";
+            StringBuilder sb_content = new StringBuilder("<table border='0' class='kuang'  bgcolor='#84ADE7' cellspacing='1' cellpadding='0' width='100%' align='center'>");
+            sb_content.Append("<tr  bgcolor='#ffffff'>");
+            sb_content.Append("<td height='22' width='40px'  align='center' bgcolor='#e2e2e2'>车次</td>");
+            sb_content.Append("<td align='center'>" + checi  + "</td>");
+            sb_content.Append("</tr>");
+            sb_content.Append("<tr bgcolor='#ffffff'> ");
+            sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>出发站</td>");
+            sb_content.Append("<td align='center' >" + chufazhan  + "</td>");
+            sb_content.Append("</tr>");
+            sb_content.Append("<tr bgcolor='#ffffff'> ");
+            sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>到达站</td>");
+            sb_content.Append("<td align='center' >" + daodazhan + "</td>");
+            sb_content.Append("</tr>");
+            sb_content.Append("<tr  bgcolor='#ffffff'>");
+            sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>发车日期</td>");
+            sb_content.Append("<td align='center'>" + fadate+ "</td>");
+            sb_content.Append("</tr>");
+            sb_content.Append("<tr bgcolor='#ffffff'> ");
+            sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>席别</td>");
+            sb_content.Append("<td align='center' >" + xibie  + "</td>");
+
+            sb_content.Append("</tr>");
+            sb_content.Append("<tr bgcolor='#ffffff'> ");
+            sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>车票数量</td>");
+            sb_content.Append("<td align='center' >" + piaoNum + "</td>");
+
+            sb_content.Append("</tr>");
+            if (nowCity.Length > 0) id = "所在城市：" + nowCity;
+            if (tel.Length > 0) id = id + " 联系电话：" + tel;
+            sb_content.Append("<tr bgcolor='#ffffff'> ");
+            sb_content.Append("<td height='22' align='center' bgcolor='#e2e2e2'>其他说明</td>");
+            sb_content.Append("<td align='center' >" + id  + "<br/>" + memo +" </td>");
+
+            sb_content.Append("</tr></table>");
+            string str_path, str_content;
+            if (fc.IsExistFile("~/moban/epiao.htm"))
+            {
+                str_path="~/";
+            }else{
+                str_path="";
+            }
+            str_content = fc.ReaderFileData(str_path+"moban/epiao.htm");
+            str_content = str_content.Replace("#checi#",checi);
+            str_content = str_content.Replace("#area#",chufazhan);
+            str_content = str_content.Replace("#area1#",daodazhan);
+            str_content = str_content.Replace("#infotype#", Enum.GetName(typeof(infoType), infoType));
+            str_content = str_content.Replace("#contentsub#", sb_content.ToString());
+
+
+            fc.WriteFileText(str_path + "epiao/" + fadate + "/" + lastid + ".html", str_content);
+        }
+
+        /// <summary>
+        /// 获取某来源最大的lastid
+        /// </summary>
+        public string getLastID(int fromtype)
+        {
+            return ExecuteScalar("select max(lastid) as lastid from epiao  where comefrom="+fromtype+" ").ToString();
+
+        }
+
+        
+
+        public bool piaocaiji(string lastid,string url)
+        {
+            string sCode,response;
+            string rchecki="";
+            int idpiao = System.Convert.ToInt32(lastid);
+            CN.RALLANIX.COMP.GetRemoteObj gro = new CN.RALLANIX.COMP.GetRemoteObj();
+
+            string chufazhan, daodazhan, xibie, fadate;
+            string responeLeb, nowcity, tel, memo;
+            nowcity = "";
+            tel = "";
+            memo = "";
+            for (int i = idpiao; i < idpiao + 100; i++)
+            {
+                sCode = url + System.Convert.ToString(i);
+                response = gro.GetRemoteHtmlCode_WebRequest(sCode, "get", "", "gb2312");
+                response = gro.ReplaceEnterSpace(response);
+                infoType it = infoType.转让;
+                fromType ft = fromType.HUOCHE;
+
+                responeLeb = COMP.StringUtil.GetContent(response, "供求信息</a>\t\t<br/><br/>\t\t\t\t<h3>[", "]</span>",2);
+                rchecki = COMP.StringUtil.GetContent(response, "车次：<spanclass=redb>", "</span><br/>\t\t\t出发站：",2);
+                chufazhan = COMP.StringUtil.GetContent(response, "</span><br/>\t\t\t出发站：", "<br/>\t\t\t到达站：",2);
+
+                daodazhan = COMP.StringUtil.GetContent(response, "到达站：", "<br/>\t\t\t数量：",2);
+                xibie = COMP.StringUtil.GetContent(response, "席别：", "<br/>\t\t\t发车日期：",2);
+               
+                fadate = COMP.StringUtil.GetContent(response, "<br/>\t\t\t发车日期：", "\t\t</div>\t\t<br/><br/>\t\t<h2>转让/求购人信息</h2>",2);
+                if (rchecki.Length>0 && chufazhan.Length>0 && daodazhan.Length>0
+                    && xibie.Length>0 && fadate.Length > 0)
+                {
+                    int piaonum=System.Convert.ToInt32(COMP.StringUtil.GetContent(response, "数量：<spanclass=redb>", "</span>张<br/>",2));
+
+                    nowcity = COMP.StringUtil.GetContent(response, "所在城市：", "<br/>\t\t\t联系方式/其它说明",2);
+                    memo = COMP.StringUtil.GetContent(response, "<br/>\t\t\t联系方式/其它说明：", "</div>",2);
+                    memo=memo.Replace("\t","");
+                    if (responeLeb.Equals("转让"))
+                    { it = infoType.转让; }
+                    if (responeLeb.EndsWith("求购"))
+                    { it = infoType.求购; }
+
+                    addPiao(System.Convert.ToInt32(it), rchecki, chufazhan, daodazhan, xibie, piaonum, fadate, nowcity, tel, memo, System.Convert.ToInt32(ft), i.ToString());
+                }
+                else
+                {
+                    delPiao(i.ToString());
+                }
+                System.Threading.Thread.Sleep(3000);
+
+            }
+            return true;
+        }
+
+        #endregion
+       
+
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+namespace COM.CYVEVEX.GeneralEventLog {
+    /// <summary>
+    /// Writes one line per call to a daily file; the "1log" folder under the application base must
+    /// already exist, since only the file is created.
+    /// </summary>
+    public static class WriterTextLog {
+        public static void WriteEntry(string FunctionName, string LogMessage) {
+            StreamWriter sw = null;
+            //采取新的方式为了代码移植方便和解决在com+中路径问题
+            string temp = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
+            temp = temp + "1log\\EventLog" + DateTime.Today.ToString("yyyyMMdd") + ".txt";
+            
+            try {
+                if (!File.Exists(temp)) {
+                    sw = File.CreateText(temp);
+                }
+                else {
+                    sw = File.AppendText(temp);
+                }
+                // Line format is "yyyy-MM-dd HH:mm:ss(FunctionName) :message".
+                sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "(" + FunctionName + ") :" + LogMessage);
+            }
+            finally {
+                if (sw != null) {
+                    sw.Close();
+                }
+            }
+        }
+    }
+}
