@@ -111,7 +111,7 @@ namespace CN.RALLANIX.DB
         //生成静态页
         private void shengch(int infoType, string checi, string chufazhan, string daodazhan, string xibie, int piaoNum, string fadate, string nowCity, string tel, string memo, int comefrom, string lastid)
         {
-            CN.RALLANIX.COMP.FileControl fc = new COMP.FileControl();
+            COM.CYVEVEX.COMP.FileControl fc = new COM.CYVEVEX.COMP.FileControl();
             string id="";
             StringBuilder sb_content = new StringBuilder("<table border='0' class='kuang'  bgcolor='#84ADE7' cellspacing='1' cellpadding='0' width='100%' align='center'>");
             sb_content.Append("<tr  bgcolor='#ffffff'>");
@@ -181,7 +181,7 @@ namespace CN.RALLANIX.DB
             string sCode,response;
             string rchecki="";
             int idpiao = System.Convert.ToInt32(lastid);
-            CN.RALLANIX.COMP.GetRemoteObj gro = new CN.RALLANIX.COMP.GetRemoteObj();
+            COM.CYVEVEX.COMP.GetRemoteObj gro = new COM.CYVEVEX.COMP.GetRemoteObj();
 
             string chufazhan, daodazhan, xibie, fadate;
             string responeLeb, nowcity, tel, memo;
@@ -196,21 +196,21 @@ namespace CN.RALLANIX.DB
                 infoType it = infoType.转让;
                 fromType ft = fromType.HUOCHE;
 
-                responeLeb = COMP.StringUtil.GetContent(response, "供求信息</a>\t\t<br/><br/>\t\t\t\t<h3>[", "]</span>",2);
-                rchecki = COMP.StringUtil.GetContent(response, "车次：<spanclass=redb>", "</span><br/>\t\t\t出发站：",2);
-                chufazhan = COMP.StringUtil.GetContent(response, "</span><br/>\t\t\t出发站：", "<br/>\t\t\t到达站：",2);
+                responeLeb = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "供求信息</a>\t\t<br/><br/>\t\t\t\t<h3>[", "]</span>",2);
+                rchecki = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "车次：<spanclass=redb>", "</span><br/>\t\t\t出发站：",2);
+                chufazhan = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "</span><br/>\t\t\t出发站：", "<br/>\t\t\t到达站：",2);
 
-                daodazhan = COMP.StringUtil.GetContent(response, "到达站：", "<br/>\t\t\t数量：",2);
-                xibie = COMP.StringUtil.GetContent(response, "席别：", "<br/>\t\t\t发车日期：",2);
+                daodazhan = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "到达站：", "<br/>\t\t\t数量：",2);
+                xibie = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "席别：", "<br/>\t\t\t发车日期：",2);
                
-                fadate = COMP.StringUtil.GetContent(response, "<br/>\t\t\t发车日期：", "\t\t</div>\t\t<br/><br/>\t\t<h2>转让/求购人信息</h2>",2);
+                fadate = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "<br/>\t\t\t发车日期：", "\t\t</div>\t\t<br/><br/>\t\t<h2>转让/求购人信息</h2>",2);
                 if (rchecki.Length>0 && chufazhan.Length>0 && daodazhan.Length>0
                     && xibie.Length>0 && fadate.Length > 0)
                 {
-                    int piaonum=System.Convert.ToInt32(COMP.StringUtil.GetContent(response, "数量：<spanclass=redb>", "</span>张<br/>",2));
+                    int piaonum=System.Convert.ToInt32(COM.CYVEVEX.COMP.StringUtil.GetContent(response, "数量：<spanclass=redb>", "</span>张<br/>",2));
 
-                    nowcity = COMP.StringUtil.GetContent(response, "所在城市：", "<br/>\t\t\t联系方式/其它说明",2);
-                    memo = COMP.StringUtil.GetContent(response, "<br/>\t\t\t联系方式/其它说明：", "</div>",2);
+                    nowcity = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "所在城市：", "<br/>\t\t\t联系方式/其它说明",2);
+                    memo = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "<br/>\t\t\t联系方式/其它说明：", "</div>",2);
                     memo=memo.Replace("\t","");
                     if (responeLeb.Equals("转让"))
                     { it = infoType.转让; }

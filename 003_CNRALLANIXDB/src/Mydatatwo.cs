@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Configuration;
-using StarTour.GeneralEventLog;
+using COM.CYVEVEX.GeneralEventLog;
 
 namespace CN.RALLANIX.DB
 {

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 
 namespace CN.RALLANIX.DB
 {

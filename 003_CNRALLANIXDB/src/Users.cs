@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 using System.Web;
 using System.Data.OleDb;
 using System.Text.RegularExpressions;

@@ -1,6 +1,6 @@
 using System.Data;
 using System.Web;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 
 namespace CN.RALLANIX.DB
 {

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using COM.CYVEVEX.GeneralEventLog;
 using CN.RALLANIX.DB;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 
 namespace CN.RALLANIX.DB
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Text.RegularExpressions;
 using System.Data;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 using System.IO;
 using System.Web;
 using CN.RALLANIX.DB;
@@ -51,7 +51,7 @@ namespace CN.RALLANIX.DB
         }
         #region 获取区域信息
         AreaTrain area=new AreaTrain();
-        private CN.RALLANIX.COMP.GetRemoteObj gr=new CN.RALLANIX.COMP.GetRemoteObj();
+        private COM.CYVEVEX.COMP.GetRemoteObj gr=new COM.CYVEVEX.COMP.GetRemoteObj();
         public void Areafenxi(string text,string filename)
 		{
             string areaName,inFileName,areaKey;

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using StarTour.GeneralEventLog;
+using COM.CYVEVEX.GeneralEventLog;
 
 namespace CN.RALLANIX.DB
 {

@@ -135,7 +135,7 @@ namespace CN.RALLANIX.DB
 
             gw_url = addHttp(gw_url);
             gw_other = gw_other.Trim();
-            COMP.Hz2Py hz = new CN.RALLANIX.COMP.Hz2Py();
+            COM.CYVEVEX.COMP.Hz2Py hz = new COM.CYVEVEX.COMP.Hz2Py();
             ExecuteSqlWithTransaction("Update gw_content set gw_name='" + SqlSafe.Text(gw_name) + "',gw_url='" + SqlSafe.Text(gw_url) + "',gw_dl='" + SqlSafe.Text(gw_dl) + "',gw_800='" + SqlSafe.Text(gw_800) + "', gw_dl2='" + SqlSafe.Text(gw_dl2) + "',gw_memo='" + SqlSafe.Text(gw_memo) + "',gw_other='" + SqlSafe.Text(gw_other) + "',gw_classid='" + SqlSafe.Text(gw_classid) + "' where id=" + SqlSafe.Number(gw_id) + "" );
            
         }
@@ -272,7 +272,7 @@ namespace CN.RALLANIX.DB
         /// <param name="gw_classid"></param>
         public void ContentShengCheng(string gw_classid)
         {
-            COMP.Hz2Py hz = new CN.RALLANIX.COMP.Hz2Py();
+            COM.CYVEVEX.COMP.Hz2Py hz = new COM.CYVEVEX.COMP.Hz2Py();
              DataView dv = getAllContent(gw_classid);
             for (int i = 0; i < dv.Count; i++)
             {
@@ -295,7 +295,7 @@ namespace CN.RALLANIX.DB
         /// <param name="moban">模板文件名</param>
         private void shengchen(string gw_name, string gw_url, string gw_dl, string gw_800,string gw_dl2, string gw_memo, string gw_other, string gw_classid, string gw_id, string gw_pinyin, string moban)
         {
-            CN.RALLANIX.COMP.FileControl fc = new COMP.FileControl();
+            COM.CYVEVEX.COMP.FileControl fc = new COM.CYVEVEX.COMP.FileControl();
             string str_content;
             string str_path;
             if (fc.IsExistFile("~/moban/" + moban))

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 
 namespace CN.RALLANIX.DB
 {

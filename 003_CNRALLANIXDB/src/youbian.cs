@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using CN.RALLANIX.COMP;
+using COM.CYVEVEX.COMP;
 
 namespace CN.RALLANIX.DB
 {

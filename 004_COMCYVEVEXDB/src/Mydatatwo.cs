@@ -1,6 +1,7 @@
 using System;
 using System.Data; 
 using System.Configuration;
+using CN.RALLANIX.DB;
 
 namespace COM.CYVEVEX.DB
 {

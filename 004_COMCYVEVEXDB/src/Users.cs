@@ -4,6 +4,7 @@ using System.Data.OleDb;
 using System.Web;
 using System.Web.Security;
 using COM.CYVEVEX.COMP;
+using CN.RALLANIX.DB;
 namespace COM.CYVEVEX.DB
 {
 	/// <summary>

@@ -7,6 +7,7 @@ using COM.CYVEVEX.COMP;
 using System.IO;
 using COM.CYVEVEX.GeneralEventLog;
 using System.Web;
+using CN.RALLANIX.DB;
 
 namespace COM.CYVEVEX.DB
 {
@@ -770,6 +771,39 @@ namespace COM.CYVEVEX.DB
                 strB.Append("</table>");
                 shi = shi.Replace("#content#", strB.ToString());
                 fc.WriteFileText("/chezhan/" + dv[i]["id"].ToString() + ".html", shi);
+                rtstr = true;
+            }
+            return rtstr;
+        }
+        /// <summary>
+        /// 生成省份车站页面
+        /// </summary>
+        /// <returns></returns>
+        public bool doProviceZhan()
+        {
+            // One page per province, listing its stations in pinyin order, each linking to its
+            // station page. The file is named by the province id.
+            bool rtstr = false;
+
+            FileControl fc = new FileControl();
+
+            string ds = fc.ReaderFileData("/moban/mprovice.htm");
+            string shi;
+            TrainInfo ti = new TrainInfo();
+            DataView dv = ti.getProvice();
+            for (int i = 0; i < dv.Count; i++)
+            {
+                DataView dv2 = ti.getProviceZhan(dv[i]["provicename"].ToString());
+                shi = ds.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["provicename"].ToString()));
+                StringBuilder strB = new StringBuilder(@"<table border='0'  cellspacing='1' cellpadding='0' width='96%' align='center'>");
+                strB.Append("<tr><td align='left' style='word-break:break-all'> ");
+                for (int j = 0; j < dv2.Count; j++)
+                {
+                    strB.Append("&nbsp;&nbsp;<a href=\"../chezhan/" + HttpUtility.HtmlEncode(dv2[j]["id"].ToString()) + ".html\" >" + HttpUtility.HtmlEncode(dv2[j]["area_name"].ToString()) + "</a>");
+                }
+                strB.Append("</td></tr></table>");
+                shi = shi.Replace("#content#", strB.ToString());
+                fc.WriteFileText("/provice/" + dv[i]["id"].ToString() + ".html", shi);
                 rtstr = true;
             }
             return rtstr;

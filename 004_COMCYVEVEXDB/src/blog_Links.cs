@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.OleDb;
 using System.Web;
+using CN.RALLANIX.DB;
 namespace COM.CYVEVEX.DB
 {
 	/// <summary>

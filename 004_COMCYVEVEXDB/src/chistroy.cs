@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.OleDb;
+using CN.RALLANIX.DB;
 
 namespace COM.CYVEVEX.DB
 {

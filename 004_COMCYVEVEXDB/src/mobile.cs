@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.OleDb;
 using System.Web;
+using CN.RALLANIX.DB;
 namespace COM.CYVEVEX.DB
 {
 	/// <summary>

@@ -2,6 +2,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.Web;
 using COM.CYVEVEX.COMP;
+using CN.RALLANIX.DB;
 namespace COM.CYVEVEX.DB
 {
 	/// <summary>

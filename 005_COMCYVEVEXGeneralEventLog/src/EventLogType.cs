@@ -14,6 +14,14 @@ namespace COM.CYVEVEX.GeneralEventLog {
         /// <summary>
         /// 信息
         /// </summary>
-        Information = 3
+        Information = 3,
+        /// <summary>
+        /// 失败审核
+        /// </summary>
+        FailureAudit = 4,
+        /// <summary>
+        /// 成功审核
+        /// </summary>
+        SuccessAudit = 5
     }
 }

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COM.CYVEVEX.COMP;
 using COM.CYVEVEX.DB;
+using CN.RALLANIX.DB;
 
 
 public partial class queryzhan : System.Web.UI.Page
