@@ -36,7 +36,7 @@ namespace COM.CYVEVEX.COMP
         {
             string file = MapPath(path);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, text, Encoding.UTF8);
+            File.WriteAllText(file, text, new UTF8Encoding(false));
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace COM.CYVEVEX.COMP
         {
             string file = MapPath(path);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.AppendAllText(file, line + Environment.NewLine, Encoding.UTF8);
+            File.AppendAllText(file, line + Environment.NewLine, new UTF8Encoding(false));
         }
 
         public bool IsExistFile(string path)
