@@ -3,6 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build -nologo -v q tests/Tests.csproj
+dotnet build -nologo -v q examples/Import
 ./start.sh
 trap './start.sh stop' EXIT
 packages=$(dotnet nuget locals global-packages -l | sed "s/^global-packages: //")

@@ -679,7 +679,7 @@ namespace COM.CYVEVEX.DB
                 FileInfo fi1 = FInfo[i] as FileInfo;
                 if (fi1 != null)
                 {
-                    if (!fi1.Name.ToLower().Equals("index.htm"))
+                    if (fi1.Name.ToLower().Equals("index.htm"))
                     {
                         string temp = fc.ReaderFileData(fi1);
                         fenxi(temp, fi1.Name);
@@ -714,7 +714,7 @@ namespace COM.CYVEVEX.DB
             for (int i = 0; i < dv.Count; i++)
             {
                 ExecuteSql("delete t_traininfo where lineid='" + dv[i]["lineid"].ToString().Replace("'", "''") + "'");
-                fc.DeleteFile("/checi/" + dv[i]["lineid"].ToString().Replace("/", "_") + ".html");
+                fc.DeleteFile("/checi/" + dv[i]["lineid"].ToString().Replace("/", "-") + ".html");
             }
         }
         #endregion
