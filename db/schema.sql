@@ -62,7 +62,8 @@ CREATE TABLE blog_Member (
     mem_HomePage nvarchar(100),
     mem_QQ nvarchar(20),
     mem_Status nvarchar(50) DEFAULT 'Member',
-    mem_hashKey nvarchar(50)
+    mem_hashKey nvarchar(50),
+    mem_HideEmail int
 );
 CREATE TABLE T_Links (
     link_ID int IDENTITY(1,1) PRIMARY KEY,

@@ -9,17 +9,10 @@ using Xunit;
 /// <summary>The timetable imports, on the saved pages in data/.</summary>
 public class ImportTests
 {
-    static readonly string repository = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+    static readonly string repository = Site.Repository;
     static readonly string data = AppDomain.CurrentDomain.BaseDirectory;
 
-    /// <summary>Runs a job that needs a request through data/jobs.aspx, hosted in the site's admin folder.</summary>
-    static string Job(string query)
-    {
-        string page = Path.Combine(repository, "web/admin/jobs.aspx");
-        File.Copy(Path.Combine(data, "jobs.aspx"), page, true);
-        try { return Site.Get("/admin/jobs.aspx?" + query).Text().Trim(); }
-        finally { File.Delete(page); }
-    }
+    static string Job(string query) => Site.Job(query).Text().Trim();
 
     static void AssertK7(string line)
     {

@@ -50,6 +50,17 @@ static class Site
         return Post(path, form, cookies);
     }
 
+    public static readonly string Repository = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+
+    /// <summary>Runs a library call that needs a request through data/jobs.aspx, hosted in the site's admin folder.</summary>
+    public static HttpResponseMessage Job(string query)
+    {
+        string page = Path.Combine(Repository, "web/admin/jobs.aspx");
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "jobs.aspx"), page, true);
+        try { return Get("/admin/jobs.aspx?" + query); }
+        finally { File.Delete(page); }
+    }
+
     public static string Q(string s) => Uri.EscapeDataString(s);
 
     /// <summary>A new station name of GB2312 level-1 characters (they have pinyin).</summary>

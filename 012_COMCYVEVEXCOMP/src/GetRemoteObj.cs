@@ -11,11 +11,22 @@ namespace COM.CYVEVEX.COMP
     public class GetRemoteObj
     {
         /// <summary>
-        /// 取远程页面的内容，method 为 post 时提交 data
+        /// 取远程页面的内容，method 为 post 时提交 data；取不到时返回空串
         /// </summary>
         public string GetRemoteHtmlCode_WebRequest(string url, string method, string data, string encoding)
         {
-            Encoding enc = Encoding.GetEncoding(encoding);
+            try
+            {
+                return GetRemoteHtml(url, method, data, Encoding.GetEncoding(encoding));
+            }
+            catch (WebException)
+            {
+                return "";
+            }
+        }
+
+        private static string GetRemoteHtml(string url, string method, string data, Encoding enc)
+        {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = method.ToUpper();
             if (request.Method == "POST")

@@ -152,11 +152,12 @@ class Session
         B(content);
     }
 
-    void Done(byte token, int status, long rows)
+    /// <summary>DONE, DONEPROC or DONEINPROC; rows count as affected unless the command is a SELECT (0xC1).</summary>
+    void Done(byte token, int status, long rows, int command = 0xC3)
     {
         B(token);
         U16(status);
-        U16(0xC1);
+        U16(command);
         U64(rows);
     }
 
@@ -326,7 +327,7 @@ class Session
                     table.Add(row);
                 }
                 WriteResult(reader, table);
-                Done(done, 0x11, table.Count);
+                Done(done, 0x11, table.Count, 0xC1);
             } while (reader.NextResult());
             rows = reader.RecordsAffected < 0 ? 0 : reader.RecordsAffected;
         }
@@ -337,8 +338,14 @@ class Session
             Done(rpc ? (byte)0xFE : (byte)0xFD, 0x02, 0);
             return;
         }
-        if (rpc) { B(0x79); U32(0); }
-        Done(rpc ? (byte)0xFE : (byte)0xFD, 0x10, rows);
+        if (rpc)
+        {
+            Done(0xFF, 0x11, rows);
+            B(0x79);
+            U32(0);
+            Done(0xFE, 0x00, 0);
+        }
+        else Done(0xFD, 0x10, rows);
     }
 
     /// <summary>COLMETADATA and ROW tokens, typed from the declared column types and the values.</summary>
