@@ -72,10 +72,10 @@ public class LibraryJobTests
     static void ListSearchStatusDelete(string adminJob, Func<string, string, string, string, DataView> list, Func<string, DataView> search,
         Action<string, string> status, Action<string> delete, string name)
     {
-        var page1 = list("", "mem_ID desc", "2", "1");
-        var page2 = list("", "mem_ID desc", "2", "2");
-        Assert.Equal(2, page1.Count);
-        Assert.True(Convert.ToInt32(page2[0]["mem_ID"]) < Convert.ToInt32(page1[1]["mem_ID"]));
+        string second = "p" + Unique(), third = "p" + Unique();
+        Sql("insert into blog_Member (mem_Name) values ('" + second + "')", "insert into blog_Member (mem_Name) values ('" + third + "')");
+        Assert.Equal(new object[] { third, second }, Column(list("", "mem_ID desc", "2", "1"), "mem_Name"));
+        Assert.Equal(name, list("", "mem_ID desc", "2", "2")[0]["mem_Name"]);
         Assert.Equal(name, list("mem_Name='" + name + "'", "", "", "1")[0]["mem_Name"]);
         string id = search(name.Substring(2))[0]["mem_ID"].ToString();
         status(id, "Locked");
