@@ -9,7 +9,6 @@ using Xunit;
 /// <summary>The timetable imports, on the saved pages in data/.</summary>
 public class ImportTests
 {
-    static readonly string repository = Site.Repository;
     static readonly string data = AppDomain.CurrentDomain.BaseDirectory;
 
     static string Job(string query) => Site.Job(query).Text().Trim();
@@ -43,7 +42,7 @@ public class ImportTests
     [Fact]
     public void SavedDetailPagesAreStoredAndTheirPagesWritten()
     {
-        string folder = Path.Combine(repository, "web/huochedata/tielu");
+        string folder = Path.Combine(Site.Repository, "web/huochedata/tielu");
         Directory.CreateDirectory(folder);
         File.Copy(Path.Combine(data, "tielu/K7.htm"), Path.Combine(folder, "K7.htm"), true);
         Assert.Equal("done", Job("job=fenxi&path=" + Site.Q("~/huochedata/tielu")));
@@ -54,7 +53,7 @@ public class ImportTests
     public void TheRemoteDetailPageIsFetchedAndStored()
     {
         string line = "K" + new Random().Next(100, 999);
-        string file = Path.Combine(repository, "run/remote/search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + line);
+        string file = Path.Combine(Site.Repository, "run/remote/search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + line);
         Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes(File.ReadAllText(Path.Combine(data, "tielu/K7.htm")).Replace(">K7<", ">" + line + "<")));
         Assert.Equal("done", Job("job=update&checi=" + line));

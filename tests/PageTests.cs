@@ -165,11 +165,7 @@ public class PageTests
         var open = Site.PostBack("/calendar.aspx", new Dictionary<string, string> { { "btnDate", "x" } }).Text();
         var day = System.Text.RegularExpressions.Regex.Match(open, @"__doPostBack\('cal\$Calendar1','(\d+)'\)""[^>]*>15<");
         Assert.True(day.Success);
-        var form = System.Text.RegularExpressions.Regex.Matches(open, "name=\"(__[A-Z]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"");
-        var fields = new Dictionary<string, string> { { "__EVENTTARGET", "cal$Calendar1" }, { "__EVENTARGUMENT", day.Groups[1].Value } };
-        foreach (System.Text.RegularExpressions.Match m in form)
-            if (!fields.ContainsKey(m.Groups[1].Value)) fields[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
-        string picked = Site.Post("/calendar.aspx", fields).Text();
+        string picked = Site.PostBack("/calendar.aspx", new Dictionary<string, string> { { "__EVENTTARGET", "cal$Calendar1" }, { "__EVENTARGUMENT", day.Groups[1].Value } }, null, open).Text();
         Assert.Contains("<span id=\"lblDate\">" + System.DateTime.Today.ToString("MM") + "/15/" + System.DateTime.Today.Year + "</span>", picked);
         Assert.DoesNotContain("Calendar1", picked);
     }

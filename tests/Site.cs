@@ -40,10 +40,13 @@ static class Site
         return c == null ? null : WebUtility.UrlDecode(c.Substring(name.Length + 1).Split(';')[0]);
     }
 
-    /// <summary>Posts a Web Forms page back: its hidden fields, plus the given fields.</summary>
-    public static HttpResponseMessage PostBack(string path, IDictionary<string, string> fields, string cookies = null)
+    /// <summary>
+    /// Posts a Web Forms page back: its hidden fields, plus the given fields. The page is fetched
+    /// unless its text is given (the answer to an earlier post-back).
+    /// </summary>
+    public static HttpResponseMessage PostBack(string path, IDictionary<string, string> fields, string cookies = null, string page = null)
     {
-        string page = Get(path, cookies).Text();
+        page = page ?? Get(path, cookies).Text();
         var form = Regex.Matches(page, "<input type=\"hidden\" name=\"(__[A-Z]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
             .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
         foreach (var f in fields) form[f.Key] = f.Value;
