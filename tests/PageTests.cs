@@ -34,9 +34,9 @@ public class PageTests
     [Fact]
     public void PinyinAsksForTheStationsAndThePostedChoiceIsQueried()
     {
-        string a = Site.Name(), c = Site.Name();
+        string a = Site.Name(), b = Site.Name(), c = b + "圳";
         string line = Site.Line(a, Site.Name(), c);
-        string path = ZhanZhan(StringUtil.UtilIndexCode(a), StringUtil.UtilIndexCode(c));
+        string path = ZhanZhan(StringUtil.UtilIndexCode(a), StringUtil.UtilIndexCode(b) + "z");
         string form = Site.Get(path).Text();
         Assert.Contains("请确认您要查询的车站", form);
         Assert.Contains("<input type='radio' name='chufa' value='" + a + "' checked>", form);
