@@ -39,6 +39,8 @@ public class LibraryJobTests
         var login = Site.Job("job=login" + v + "&name=" + name + "&pwd=pw1");
         Assert.Equal(name, login.Cookie("username"));
         Assert.Equal("000000110000", login.Cookie("usercode"));
+        var remembered = Site.Job("job=login" + v + "&name=" + name + "&pwd=pw1&day=7");
+        Assert.Equal(2, remembered.Headers.GetValues("Set-Cookie").Count(c => c.StartsWith("user") && c.Contains("expires=")));
     }
 
     [Fact]
@@ -383,6 +385,7 @@ public class LibraryJobTests
         var x = new xingming();
         Assert.Equal(Convert.ToInt32(db.ExecuteScalar("select id from bihua where cname='" + u + "龙'")), x.getBihua(u + "龙"));
         Assert.Equal(0, x.getBihua("无" + u));
+        Assert.Equal(0, x.getBihua(""));
         Assert.Contains(u, Column(x.getWuGe(81), "title"));
         Assert.Single(x.getSancai(u));
         var z = new zidian();

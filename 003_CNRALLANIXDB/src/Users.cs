@@ -61,8 +61,8 @@ namespace CN.RALLANIX.DB
 				HttpContext.Current.Response.Cookies.Add(new HttpCookie("usercode",dv[0]["stat_Code"].ToString()));
 				if(!Int32.Equals(day,0))
 				{
-					HttpContext.Current.Request.Cookies["username"].Expires=DateTime.Now.AddDays(day+30);
-					HttpContext.Current.Request.Cookies["usercode"].Expires=DateTime.Now.AddDays(day+30);
+					HttpContext.Current.Response.Cookies["username"].Expires=DateTime.Now.AddDays(day+30);
+					HttpContext.Current.Response.Cookies["usercode"].Expires=DateTime.Now.AddDays(day+30);
 				}
 			}
 			else

@@ -66,8 +66,8 @@ namespace COM.CYVEVEX.DB
 				HttpContext.Current.Response.Cookies.Add(cUserCode);
 				if(day!=0)	//用COOKIE保存
 				{
-					HttpContext.Current.Request.Cookies["username"].Expires = System.DateTime.Now.AddDays(day+30);	//增加30天储存期
-					HttpContext.Current.Request.Cookies["usercode"].Expires = System.DateTime.Now.AddDays(day+30);
+					cUserName.Expires = System.DateTime.Now.AddDays(day+30);	//增加30天储存期
+					cUserCode.Expires = System.DateTime.Now.AddDays(day+30);
 				}
 				HttpContext.Current.Response.Redirect("/admin/welcome.aspx");
 			}

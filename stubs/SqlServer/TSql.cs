@@ -182,7 +182,7 @@ static class TSql
     {
         conn.CreateFunction("len", (object x) => x == null ? (long?)null : Text(x).TrimEnd(' ').Length);
         conn.CreateFunction("charindex", (object find, object text) =>
-            find == null || text == null ? (long?)null : Text(text).IndexOf(Text(find), StringComparison.OrdinalIgnoreCase) + 1);
+            find == null || text == null ? (long?)null : Text(find).Length == 0 ? 0 : Text(text).IndexOf(Text(find), StringComparison.OrdinalIgnoreCase) + 1);
         conn.CreateFunction("substring", (object x, long start, long length) =>
         {
             if (x == null) return null;
