@@ -55,13 +55,22 @@ static class Site
 
     public static readonly string Repository = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
 
-    /// <summary>Runs a library call that needs a request through data/jobs.aspx, hosted in the site's admin folder.</summary>
+    static readonly string jobsPage = Path.Combine(Repository, "web/admin/jobs.aspx");
+    static bool jobsCopied;
+
+    /// <summary>
+    /// Runs a library call that needs a request through data/jobs.aspx, hosted in the site's admin
+    /// folder from the first call on (test.sh removes it at the end). Copying it for each call
+    /// would make ASP.NET recompile it each time, and after 15 recompiles it restarts the site.
+    /// </summary>
     public static HttpResponseMessage Job(string query)
     {
-        string page = Path.Combine(Repository, "web/admin/jobs.aspx");
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "jobs.aspx"), page, true);
-        try { return Get("/admin/jobs.aspx?" + query); }
-        finally { File.Delete(page); }
+        if (!jobsCopied)
+        {
+            jobsCopied = true;
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "jobs.aspx"), jobsPage, true);
+        }
+        return Get("/admin/jobs.aspx?" + query);
     }
 
     public static string Q(string s) => Uri.EscapeDataString(s);
