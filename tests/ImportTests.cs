@@ -55,8 +55,14 @@ public class ImportTests
         string line = "K" + new Random().Next(100, 999);
         string file = Path.Combine(Site.Repository, "run/remote/search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + line);
         Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes(File.ReadAllText(Path.Combine(data, "tielu/K7.htm")).Replace(">K7<", ">" + line + "<")));
+        var gb = Encoding.GetEncoding("gb2312");
+        File.WriteAllBytes(file, gb.GetBytes("<html>系统错误，无法显示你所需要的数据</html>"));
+        File.WriteAllBytes(file + ".new", gb.GetBytes(File.ReadAllText(Path.Combine(data, "tielu/K7.htm")).Replace(">K7<", ">" + line + "<")));
+        // The remote site answers with its error text until the real page replaces it, two seconds on.
+        var replace = new System.Threading.Thread(() => { System.Threading.Thread.Sleep(2000); File.Replace(file + ".new", file, null); });
+        replace.Start();
         Assert.Equal("done", Job("job=update&checi=" + line));
+        replace.Join();
         AssertK7(line);
     }
 

@@ -36,7 +36,7 @@ void Serve(TcpClient client)
         string file = Path.GetFullPath(Path.Combine(folder, uri.Host + uri.AbsolutePath + uri.Query));
         bool found = file.StartsWith(folder + Path.DirectorySeparatorChar) && File.Exists(file);
         byte[] body = found ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("not found");
-        string head = (found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Type: text/html\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
+        string head = (found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Type: text/html\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n";
         stream.Write(Encoding.ASCII.GetBytes(head));
         stream.Write(body);
     }
