@@ -64,6 +64,13 @@ public class ImportTests
         Assert.Equal("done", Job("job=update&checi=" + line));
         replace.Join();
         AssertK7(line);
+
+        // A page that stays in error is given up after ten more requests, in both libraries.
+        string failing = "K" + new Random().Next(1000, 9999);
+        File.WriteAllBytes(file.Substring(0, file.Length - line.Length) + failing, gb.GetBytes("<html>系统错误，无法显示你所需要的数据</html>"));
+        foreach (string job in new[] { "update", "remote3" })
+            Assert.Equal("done", Job("job=" + job + "&checi=" + failing));
+        Assert.Equal(0, new TrainInfo().getCheciSub(failing).Count);
     }
 
     [Fact]

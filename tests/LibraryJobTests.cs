@@ -29,16 +29,18 @@ public class LibraryJobTests
         return db.ExecuteScalar("select max(id) from t_provice").ToString();
     }
 
+    /// <summary>Whom the site reads the cookies that an answer set as: "user name,user code,admin key,".</summary>
+    static string Who(System.Net.Http.HttpResponseMessage response) => Site.Job("job=whoami", response.Cookies()).Text().Trim().Replace("done", "");
+
     static void MemberRequests(string v, string name)
     {
         var registered = Site.Job("job=register" + v + "&name=" + name + "&pwd=pw1");
         Assert.Contains("alert('恭喜您，注册成功');window.location.href='login.aspx';", registered.Text());
-        Assert.Equal("000000110000", registered.Cookie("usercode"));
+        Assert.Equal(name + ",000000110000,,", Who(registered));
         Assert.Contains("alert('用户名以存在请更换！');", Site.Job("job=register" + v + "&name=" + name + "&pwd=x").Text());
         Assert.Contains("alert('用户名或密码不正确！');", Site.Job("job=login" + v + "&name=" + name + "&pwd=bad").Text());
         var login = Site.Job("job=login" + v + "&name=" + name + "&pwd=pw1");
-        Assert.Equal(name, login.Cookie("username"));
-        Assert.Equal("000000110000", login.Cookie("usercode"));
+        Assert.Equal(name + ",000000110000,,", Who(login));
         var remembered = Site.Job("job=login" + v + "&name=" + name + "&pwd=pw1&day=7");
         Assert.Equal(2, remembered.Headers.GetValues("Set-Cookie").Count(c => c.StartsWith("user") && c.Contains("expires=")));
     }
@@ -50,7 +52,7 @@ public class LibraryJobTests
         MemberRequests("3", name);
         var users = new Users();
         Assert.True(users.Vld_UserName(name));
-        Assert.Equal(name, Site.Job("job=update3&name=" + name + "&pwd=pw2").Cookie("username"));
+        Assert.StartsWith(name + ",", Who(Site.Job("job=update3&name=" + name + "&pwd=pw2")));
         Assert.Equal("c@d.cn", users.blog_Mem(name)[0]["mem_Email"]);
         Assert.Equal(1, users.Vld_User(name, "pw2").Count);
         ListSearchStatusDelete("admin3", users.Member_SELECT, users.Member_SELECT, users.Member_UPDATE, users.Member_DELETE, name);
@@ -67,6 +69,10 @@ public class LibraryJobTests
         Assert.Equal(1, users.Vld_User(name, "pw2").Count);
         Assert.Equal(0, users.Vld_Admin(name, "pw2").Count);
         Assert.Equal("a@b.cn", users.blog_Mem(name)[0]["mem_Email"]);
+        // The profile fields given are written; an empty password keeps the stored one.
+        users.UP_blog_Member(name, "", "女", "e@f.cn", "1", "f.cn", "3");
+        Assert.Equal(new object[] { "女", "e@f.cn", 1, "f.cn", "3" }, new[] { "mem_Sex", "mem_Email", "mem_HideEmail", "mem_HomePage", "mem_QQ" }.Select(k => users.blog_Mem(name)[0][k]));
+        Assert.Equal(1, users.Vld_User(name, "pw2").Count);
         ListSearchStatusDelete(null, users.Member_SELECT, users.Member_SELECT, users.Member_UPDATE, users.Member_DELETE, name);
     }
 
@@ -85,7 +91,7 @@ public class LibraryJobTests
         if (adminJob != null)
         {
             Sql("update blog_Member set mem_hashKey='" + StringUtil.EncryptPassword("key", "MD5") + "' where mem_ID=" + id);
-            Assert.Equal(name, Site.Job("job=" + adminJob + "&name=" + name + "&pwd=key").Cookie("memhashKey"));
+            Assert.EndsWith("," + name + ",", Who(Site.Job("job=" + adminJob + "&name=" + name + "&pwd=key")));
         }
         delete(id);
         Assert.Equal(0, search(name).Count);
@@ -188,7 +194,10 @@ public class LibraryJobTests
         var c = new crm();
         string title = Unique();
         c.GWContent_INSERT(title, "k", "正文", "2");
-        string id = c.GWContent_List("ctitle='" + title + "'", "id desc", "10", "1")[0]["id"].ToString();
+        c.GWContent_INSERT(title, "k", "正文", "2");
+        var ids = Column(c.GWContent_List("ctitle='" + title + "'", "id desc", "10", "1"), "id");
+        Assert.Equal(ids[1], c.GWContent_List("ctitle='" + title + "'", "id desc", "1", "2")[0]["id"]);
+        string id = ids[0].ToString();
         Assert.Equal("正文", c.getCrmbyID(id)[0]["content"]);
         c.GWContent_Update(title, "k2", "新正文", "3", id);
         Assert.Equal(new object[] { "k2", "新正文", 3 }, new[] { c.getCrmbyID(id)[0]["ckey"], c.getCrmbyID(id)[0]["content"], c.getCrmbyID(id)[0]["typeid"] });
@@ -201,10 +210,12 @@ public class LibraryJobTests
     {
         var f = new fubu();
         string checi = "Z" + Unique().Substring(0, 5), last = new Random().Next(100000, 999999).ToString();
-        f.addPiao(1, checi, "北京", "上海", "硬卧", 2, "2030-1-2", "北京", "123", "备注", 2, last);
+        f.addPiao(1, checi, "北京", "上海", "硬卧", 2, "2030-1-2", "北京", "123", "备注&急", 2, last);
         string page = File.ReadAllText(Path.Combine(baseFolder, "epiao/2030-1-2/" + last + ".html"));
         Assert.Contains("<title>求购 " + checi + "次 北京到上海车票</title>", page);
-        Assert.Contains("所在城市：北京 联系电话：123<br/>备注", page);
+        Assert.Contains("所在城市：北京 联系电话：123<br/>备注&amp;急", page);
+        f.addPiao(1, checi, "北京", "上海", "硬卧", 2, "2030-1-2", "北京", "123", "备注&急", 2, last);
+        Assert.Single(f.getDEpiao(100, 1).Table.Select("lastid='" + last + "'"));
 
         Assert.Contains(checi, Column(f.getDEpiao(100, 1), "checi"));
         using (var reader = f.getEpiao(1, 1))
@@ -216,6 +227,11 @@ public class LibraryJobTests
         Assert.Contains("epiao/2030-1-2/" + last + ".html", Column(f.Epiao_list(), "eurl"));
         Assert.Contains("北京到上海 发车日期：2030-1-2", Column(f.Epiao_list(), "echufa"));
         Assert.True(string.CompareOrdinal(f.getLastID(2), last) >= 0);
+        f.addPiao(0, "K1", "北京", "上海", "硬座", 1, "2030-1-3", "", "", "", 1, "99");
+        f.addPiao(0, "K1", "北京", "上海", "硬座", 1, "2030-1-3", "", "", "", 1, "100");
+        Assert.Equal("100", f.getLastID(1));
+        f.delPiao("99");
+        f.delPiao("100");
 
         f.updatePiao(1, checi, "北京", "上海", "软卧", 3, "2030-1-2", "", "", "改", 2, last);
         DataRow row = f.getDEpiao(100, 1).Table.Select("lastid='" + last + "'").Single();
@@ -267,7 +283,7 @@ public class LibraryJobTests
         Assert.Single(sites.getGWCLass(id));
         Assert.Contains(name + "改", Column(sites.GWClass_List(), "className"));
 
-        sites.GWContent_INSERT("测试官网", "www.rallanix.cn/gw", "", "800-1", "", "简介", "工具一 www.a.cn\r\n工具二 b.cn ", id, "0");
+        sites.GWContent_INSERT("测试官网", "www.rallanix.cn/gw", "", "800-1", "", "简介", "工具一 www.a.cn\r\n工具二 b.cn\r\n工具三 ", id, "0");
         DataRow site = sites.getGWContentList(id).Table.Rows[0];
         string gw = site["id"].ToString();
         Assert.Equal("http://www.rallanix.cn/gw", site["gw_url"]);
@@ -281,10 +297,10 @@ public class LibraryJobTests
         string page = File.ReadAllText(Path.Combine(baseFolder, "g/ceshiguanwang_" + gw + ".html"));
         Assert.Contains("<title>测试官网官网_" + name + "改</title>", page);
         Assert.Contains("<p>测试官网售后维修电话:800-1</p>", page);
-        Assert.Contains("<li><a href=\"http://www.a.cn\">工具一</a></li>\n  <li><a href=\"http://b.cn\">工具二</a></li>\n  <li><a href=\"\"></a></li>", page);
+        Assert.Contains("<li><a href=\"http://www.a.cn\">工具一</a></li>\n  <li><a href=\"http://b.cn\">工具二</a></li>\n  <li><a href=\"\">工具三</a></li>", page);
 
-        sites.GWContent_Update("测试官网", "b.cn", "", "", "", "新简介", "", id, gw);
-        Assert.Equal(new object[] { "http://b.cn", "新简介" }, new[] { sites.getAllContent(id)[0]["gw_url"], sites.getAllContent(id)[0]["gw_memo"] });
+        sites.GWContent_Update("测试官网", "https://b.cn", "", "", "", "新简介", "", id, gw);
+        Assert.Equal(new object[] { "https://b.cn", "新简介" }, new[] { sites.getAllContent(id)[0]["gw_url"], sites.getAllContent(id)[0]["gw_memo"] });
 
         while (Convert.ToInt32(db.ExecuteScalar("select max(class_id) from gw_class")) < 8)
             classes.GWCLASS_INSERT(Unique(), "9", "gwmeirong.htm", "0");
@@ -293,6 +309,9 @@ public class LibraryJobTests
         Site.Job("job=gwtemp");
         Assert.All(Column(sites.getAllContent("8"), "gw_other"), other => Assert.Contains("贴吧 http://tieba.baidu.com/f?kw=%", (string)other));
 
+        sites.GWContent_INSERT("测试官网二", "b.cn", "", "", "", "", "", id, "0");
+        Assert.Equal(gw, sites.GWContent_List("gw_classid=" + id, "id desc", "1", "2")[0]["id"].ToString());
+        sites.GWContent_Del(sites.GWContent_List("gw_classid=" + id, "id desc", "1", "1")[0]["id"].ToString());
         sites.GWContent_Del(gw);
         Assert.Equal(0, sites.getGWContentList(id).Count);
     }
@@ -304,7 +323,7 @@ public class LibraryJobTests
         Sql("insert into zhougongjiemeng (zdream, zcontent) values ('" + dream + "', '吉')");
         var j = new jiemeng();
         Assert.Equal("吉", j.getContentByName(dream.Substring(2)));
-        Assert.Equal("没有找到<span class='redb'>无此梦</span>的相关解释", j.getContentByName("无此梦"));
+        Assert.Equal("没有找到<span class='redb'>猫&amp;狗</span>的相关解释", j.getContentByName("猫&狗"));
         string id = db.ExecuteScalar("select id from zhougongjiemeng where zdream='" + dream + "'").ToString(), name;
         Assert.Equal("吉", j.getContentByid(id, out name));
         Assert.Equal(dream, name);
@@ -365,11 +384,16 @@ public class LibraryJobTests
     {
         var w = new weizhang();
         string prov = "省" + Unique(), id = Province(prov), name;
+        w.weizhang_INSERT("省" + Unique(), "wz.cn", "南京");
         w.weizhang_INSERT(prov, "wz.cn", "南京");
         DataView links = w.getWeiZhangInfo(id, out name);
         Assert.Equal(prov, name);
         Assert.Equal(new object[] { "http://wz.cn" }, Column(links, "wzurl"));
-        string wid = w.GetWZ_List("provname='" + prov + "'", "id", "10", "1")[0]["id"].ToString();
+        w.weizhang_INSERT(prov, "wz.cn", "无锡");
+        var wids = Column(w.GetWZ_List("provname='" + prov + "'", "id", "10", "1"), "id");
+        Assert.Equal(wids[1], w.GetWZ_List("provname='" + prov + "'", "id", "1", "2")[0]["id"]);
+        w.weizhang_Del(wids[1].ToString());
+        string wid = wids[0].ToString();
         w.weizhang_Update(prov, "http://wz2.cn", "苏州", wid);
         Assert.Equal(new object[] { "苏州" }, Column(w.getWeiZhangInfo(id, out name), "cityname"));
         w.weizhang_Del(wid);
@@ -437,6 +461,13 @@ public class LibraryJobTests
         var zips = y.getCityZip(prov, cityId, out name, out cityName, out cityQuhao, out cityZip);
         Assert.Equal(new[] { provName, city, quhao, zip }, new[] { name, cityName, cityQuhao, cityZip });
         Assert.Equal(new object[] { town }, Column(zips, "oth"));
+        // One instance, one parameter list: the procedure after the table call gets only these two.
+        var prams = new[] { new System.Data.SqlClient.SqlParameter("@cityid", cityId), new System.Data.SqlClient.SqlParameter("@provid", prov) };
+        var data = new DataAccess();
+        data.dataTable("ybchaxun", prams);
+        var ds = new DataSet();
+        data.ExecutePorcedure("ybchaxun", prams, ref ds);
+        Assert.Equal(town, ds.Tables[0].Rows[0]["oth"]);
     }
 
     [Fact]
@@ -448,10 +479,17 @@ public class LibraryJobTests
         Assert.Equal("1", Mydatatwo.Executescalar("select ccount from CHistroy where content='" + u + "'", CommandType.Text));
         Assert.Equal(u, COM.CYVEVEX.DB.Mydatatwo.Executetable("select content from CHistroy where content='" + u + "'", CommandType.Text).Rows[0][0]);
         Assert.Equal(u, COM.CYVEVEX.DB.Mydatatwo.Executedataset("select content from CHistroy where content='" + u + "'", CommandType.Text).Tables[0].Rows[0][0]);
+        Assert.Equal("2", Mydatatwo.Executescalar("update CHistroy set ccount=ccount+1 where content='" + u + "'; select ccount from CHistroy where content='" + u + "'", CommandType.Text));
+        Assert.Equal("3", Mydatatwo.Executescalar("update CHistroy set ccount=ccount+1 where content=@name; select ccount from CHistroy where content=@name", CommandType.Text,
+            new IDataParameter[] { new System.Data.SqlClient.SqlParameter("@name", u) }));
+        // Each call has its own connection: one left open by a reader, or by a failed reader, is not another call's.
         using (var reader = Mydatatwo.Executereader("select content from CHistroy where content='" + u + "'", CommandType.Text))
         {
             Assert.True(reader.Read());
             Assert.Equal(u, reader[0]);
+            Assert.Equal("3", Mydatatwo.Executescalar("select ccount from CHistroy where content='" + u + "'", CommandType.Text));
         }
+        Assert.ThrowsAny<Exception>(() => COM.CYVEVEX.DB.Mydatatwo.Executereader("select x from no_such_table", CommandType.Text));
+        Assert.Equal("3", COM.CYVEVEX.DB.Mydatatwo.Executescalar("select ccount from CHistroy where content='" + u + "'", CommandType.Text));
     }
 }

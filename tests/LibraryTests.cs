@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Data.SqlClient;
 using CN.RALLANIX.DB;
 using COM.CYVEVEX.COMP;
 using COM.CYVEVEX.GeneralEventLog;
@@ -32,6 +33,9 @@ public class TimetableDataTests
         Assert.Equal(new[] { a, b, c }, ti.getCheciDetail(line).Cast<System.Data.DataRowView>().Select(r => (string)r["area_name"]));
         Assert.Contains(ti.getDAreaNameByPinyin(StringUtil.UtilIndexCode(a)).Cast<System.Data.DataRowView>(), r => (string)r["area_name"] == a);
         Assert.Equal(line, ti.getZhanInfo(ti.getZhanID(b))[0]["lineid"]);
+        string provname, provid;
+        Assert.Equal("", ti.getZhanName(ti.getZhanID(b), out provname, out provid));
+        Assert.Equal(new[] { "", "" }, new[] { provname, provid });
 
         var found = ti.getDZhanZhanInfo(b, c);
         Assert.Equal(1, found.Count);
@@ -58,12 +62,14 @@ public class TimetableDataTests
     }
 
     [Fact]
-    public void FailingStatementIsLoggedAndItsTransactionRolledBack()
+    public void FailingStatementIsLoggedRaisedAndItsTransactionRolledBack()
     {
         string before = Site.LogFile, name = Guid.NewGuid().ToString();
         var db = new DataAccess();
-        db.ExecuteSqlWithTransaction("insert into T_Links (link_Name) values ('" + name + "'); update no_such_table set x=1");
-        db.ExecuteSql("update no_such_table set x=2");
+        Assert.Throws<SqlException>(() => db.ExecuteSqlWithTransaction("insert into T_Links (link_Name) values ('" + name + "'); update no_such_table set x=1"));
+        Assert.Throws<SqlException>(() => db.ExecuteSql("update no_such_table set x=2"));
+        Assert.Throws<SqlException>(() => db.ExecuteScalar("select x from no_such_table"));
+        Assert.Throws<SqlException>(() => db.ExecutePorcedure("no_such_procedure", new SqlParameter[0]));
         string added = Site.LogFile.Substring(before.Length);
         Assert.Contains("(ExecuteSqlWithTransaction) :错误sql:insert into T_Links", added);
         Assert.Contains("(ExecuteSql) :update no_such_table set x=2错误信息：", added);

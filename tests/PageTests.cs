@@ -101,28 +101,30 @@ public class PageTests
         Assert.Contains("<span id=\"Label1\">a&amp;b</span>", Site.Get("/error.aspx?errmsg=a%26b").Text());
     }
 
+    /// <summary>The member "admin" (password "member"), whose status code has the administrator's 1 at its eleventh place.</summary>
     static void Admin(string password)
     {
         var db = new DataAccess();
         db.ExecuteSql("delete from blog_Member where mem_Name='admin'");
-        db.ExecuteSql("insert into blog_Member (mem_Name, mem_hashKey) values ('admin', '" + StringUtil.EncryptPassword(password, "MD5") + "')");
+        db.ExecuteSql("delete from blog_status where stat_name='Admin'");
+        db.ExecuteSql("insert into blog_status (stat_name, stat_Code) values ('Admin', '000000000010')");
+        db.ExecuteSql("insert into blog_Member (mem_Name, mem_Password, mem_Status, mem_hashKey) values ('admin', '" + StringUtil.EncryptPassword("member", "MD5") + "', 'Admin', '"
+            + StringUtil.EncryptPassword(password, "MD5") + "')");
     }
 
     [Fact]
     public void OnlyAnAdministratorGetsTheLoginAndThenTheWelcomePage()
     {
         Assert.StartsWith("<script type=\"text/javascript\">alert('您不是管理员，不可以使用本功能!');window.location.href='default.aspx';</script>", Site.Get("/control.aspx").Text());
-        Assert.DoesNotContain("adpass", Site.Get("/control.aspx", "usercode=000000110000").Text());
-
         Admin("secret");
-        const string admin = "usercode=000000000010; username=admin";
+        // Cookies that a visitor writes himself are not a login.
+        Assert.StartsWith("<script type=\"text/javascript\">alert('您不是管理员", Site.Get("/control.aspx", "usercode=000000000010; username=admin; memhashKey=admin").Text());
+        string admin = Site.Job("job=login4&name=admin&pwd=member").Cookies();
         Assert.Contains("name=\"adpass\"", Site.Get("/control.aspx", admin).Text());
         var wrong = Site.PostBack("/control.aspx", new Dictionary<string, string> { { "adpass", "wrong" }, { "Button1", "登录" } }, admin);
         Assert.StartsWith("<script type=\"text/javascript\">alert('用户名或密码不正确！');", wrong.Text());
         var login = Site.PostBack("/control.aspx", new Dictionary<string, string> { { "adpass", "secret" }, { "Button1", "登录" } }, admin);
-        Assert.Equal("admin", login.Cookie("memhashKey"));
-
-        Assert.StartsWith("<script type=\"text/javascript\">window.location.href='admin/welCome.aspx';</script>", Site.Get("/control.aspx", admin + "; memhashKey=admin").Text());
+        Assert.StartsWith("<script type=\"text/javascript\">window.location.href='admin/welCome.aspx';</script>", Site.Get("/control.aspx", admin + "; " + login.Cookies()).Text());
         Assert.Contains("/admin/Huoche.aspx", Site.Get("/admin/welCome.aspx").Text());
         Assert.Contains("/admin/modipwd.aspx", Site.Get("/admin/welcome.aspx").Text());
     }
@@ -133,6 +135,8 @@ public class PageTests
         Admin("secret");
         var differ = Site.PostBack("/admin/modipwd.aspx", new Dictionary<string, string> { { "txtpwd", "a1" }, { "txtpwd1", "b1" }, { "Button1", "修改" } });
         Assert.Contains("<span id=\"Label1\">两次输入密码不一致</span>", differ.Text());
+        var blank = Site.PostBack("/admin/modipwd.aspx", new Dictionary<string, string> { { "txtpwd", "" }, { "txtpwd1", "" }, { "Button1", "修改" } });
+        Assert.DoesNotContain("密码修改成功", blank.Text());
         var changed = Site.PostBack("/admin/modipwd.aspx", new Dictionary<string, string> { { "txtpwd", "new1" }, { "txtpwd1", "new1" }, { "Button1", "修改" } });
         Assert.Contains("<span id=\"Label1\">密码修改成功</span>", changed.Text());
         Assert.Equal(StringUtil.EncryptPassword("new1", "MD5"), new DataAccess().ExecuteScalar("select mem_Password from blog_Member where mem_Name='admin'"));

@@ -40,6 +40,10 @@ static class Site
         return c == null ? null : WebUtility.UrlDecode(c.Substring(name.Length + 1).Split(';')[0]);
     }
 
+    /// <summary>The cookies that an answer set, as the Cookie header of a later request.</summary>
+    public static string Cookies(this HttpResponseMessage response) =>
+        string.Join("; ", response.Headers.GetValues("Set-Cookie").Select(c => c.Split(';')[0]));
+
     /// <summary>
     /// Posts a Web Forms page back: its hidden fields, plus the given fields. The page is fetched
     /// unless its text is given (the answer to an earlier post-back).
@@ -60,17 +64,18 @@ static class Site
 
     /// <summary>
     /// Runs a library call that needs a request through data/jobs.aspx, hosted in the site's admin
-    /// folder from the first call on (test.sh removes it at the end). Copying it for each call
+    /// folder from the first call on (test.sh removes it at the end); job=whoami answers whom the
+    /// given cookies are read as: "user name,user code,admin key,". Copying it for each call
     /// would make ASP.NET recompile it each time, and after 15 recompiles it restarts the site.
     /// </summary>
-    public static HttpResponseMessage Job(string query)
+    public static HttpResponseMessage Job(string query, string cookies = null)
     {
         if (!jobsCopied)
         {
             jobsCopied = true;
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "jobs.aspx"), jobsPage, true);
         }
-        return Get("/admin/jobs.aspx?" + query);
+        return Get("/admin/jobs.aspx?" + query, cookies);
     }
 
     public static string Q(string s) => Uri.EscapeDataString(s);

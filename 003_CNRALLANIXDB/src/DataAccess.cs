@@ -45,6 +45,7 @@ namespace CN.RALLANIX.DB
                 {
                     // 写日志
                     EventLogFactory.WriteEntry("openConnection", ex.Message, EventLogType.Error);
+                    throw;
                 }
             }
         }
@@ -82,6 +83,7 @@ namespace CN.RALLANIX.DB
             {
                 // 写日志
                 EventLogFactory.WriteEntry("ExecuteSql", sqlstr + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -113,6 +115,7 @@ namespace CN.RALLANIX.DB
             {
                 // 写日志
                 EventLogFactory.WriteEntry("ExecutePorcedure", "错误存储过程:" + procName + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -148,6 +151,7 @@ namespace CN.RALLANIX.DB
             {
                 // 写日志
                 EventLogFactory.WriteEntry("ExecutePorcedure", "错误存储过程:" + procName + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -176,6 +180,7 @@ namespace CN.RALLANIX.DB
             {
                 // 写日志
                 EventLogFactory.WriteEntry("ExecuteScalar", "错误sql:" + sqlstr + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -206,6 +211,7 @@ namespace CN.RALLANIX.DB
             {
                 // 写日志
                 EventLogFactory.WriteEntry("ExecuteScalar", "错误sql:" + sqlstr + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -236,9 +242,13 @@ namespace CN.RALLANIX.DB
             }
             catch (Exception ex)
             {
-                sqlTransaction.Rollback();
+                if (sqlTransaction != null)
+                {
+                    sqlTransaction.Rollback();
+                }
                 // 写日志
                 EventLogFactory.WriteEntry("ExecuteSqlWithTransaction", "错误sql:" + sqlstr + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -270,9 +280,13 @@ namespace CN.RALLANIX.DB
             }
             catch (Exception ex)
             {
-                sqlTransaction.Rollback();
+                if (sqlTransaction != null)
+                {
+                    sqlTransaction.Rollback();
+                }
                 // 写日志
                 EventLogFactory.WriteEntry("ExecuteSqlWithTransaction", "错误sql:" + sqlstr + "错误信息：" + ex.Message, EventLogType.Error);
+                throw;
             }
             finally
             {
@@ -300,7 +314,10 @@ namespace CN.RALLANIX.DB
             {
                 try
                 {
-                    returnObj.Close();
+                    if (returnObj != null)
+                    {
+                        returnObj.Close();
+                    }
                     closeConnection();
                 }
                 catch(Exception ex)
@@ -493,6 +510,7 @@ namespace CN.RALLANIX.DB
             }
             finally
             {
+                comm.Parameters.Clear();
                 closeConnection();
             }
             return dt;

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
+using System.Security;
 
 namespace CN.RALLANIX.DB
 {
@@ -23,7 +24,7 @@ namespace CN.RALLANIX.DB
         {
            
             DataView dv = dataView("select '' from epiao where infotype="+infoType+" and checi='" + SqlSafe.Text(checi) + "' and chufazhan='" + SqlSafe.Text(chufazhan) + "' and daodazhan='" + SqlSafe.Text(daodazhan) + "' and xibie='" + SqlSafe.Text(xibie) + "' and piaonum=" + piaoNum + " and  fadate='" + SqlSafe.Text(fadate) + "' and [memo]='" + SqlSafe.Text(memo) + "' and lastid='" + SqlSafe.Text(lastid) + "'");
-            if (dv.Count > 1)
+            if (dv.Count > 0)
             {
                 ExecuteSqlWithTransaction("update  epiao set infotype="+infoType+",checi='" + SqlSafe.Text(checi) + "',chufazhan='" + SqlSafe.Text(chufazhan) + "',daodazhan='" + SqlSafe.Text(daodazhan) + "',xibie='" + SqlSafe.Text(xibie) + "',piaonum=" + piaoNum + ",  fadate='" + SqlSafe.Text(fadate) + "',[memo]='" + SqlSafe.Text(memo) + "' where lastid='" + SqlSafe.Text(lastid) + "'");
             }
@@ -91,9 +92,7 @@ namespace CN.RALLANIX.DB
         {
             
             string strWhere="";
-             string today = DateTime.Today.Year.ToString()+"-"
-                +DateTime.Today.Month.ToString()+"-"
-                +DateTime.Today.Day.ToString();
+             string today = DateTime.Today.ToString("yyyy-MM-dd");
             strWhere = "select  * from epiao where  fadate>'" + today + "' and chufazhan='" + SqlSafe.Text(chufa) + "' and daodazhan='" + SqlSafe.Text(daoda) + "'    order by fadate desc, id desc";
             DataView dv = dataView(strWhere);
             return dv;
@@ -116,23 +115,23 @@ namespace CN.RALLANIX.DB
             StringBuilder sb_content = new StringBuilder("<table border='0' class='kuang'  bgcolor='#84ADE7' cellspacing='1' cellpadding='0' width='100%' align='center'>");
             sb_content.Append("<tr  bgcolor='#ffffff'>");
             sb_content.Append("<td height='22' width='40px'  align='center' bgcolor='#e2e2e2'>车次</td>");
-            sb_content.Append("<td align='center'>" + checi  + "</td>");
+            sb_content.Append("<td align='center'>" + SecurityElement.Escape(checi)  + "</td>");
             sb_content.Append("</tr>");
             sb_content.Append("<tr bgcolor='#ffffff'> ");
             sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>出发站</td>");
-            sb_content.Append("<td align='center' >" + chufazhan  + "</td>");
+            sb_content.Append("<td align='center' >" + SecurityElement.Escape(chufazhan)  + "</td>");
             sb_content.Append("</tr>");
             sb_content.Append("<tr bgcolor='#ffffff'> ");
             sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>到达站</td>");
-            sb_content.Append("<td align='center' >" + daodazhan + "</td>");
+            sb_content.Append("<td align='center' >" + SecurityElement.Escape(daodazhan) + "</td>");
             sb_content.Append("</tr>");
             sb_content.Append("<tr  bgcolor='#ffffff'>");
             sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>发车日期</td>");
-            sb_content.Append("<td align='center'>" + fadate+ "</td>");
+            sb_content.Append("<td align='center'>" + SecurityElement.Escape(fadate)+ "</td>");
             sb_content.Append("</tr>");
             sb_content.Append("<tr bgcolor='#ffffff'> ");
             sb_content.Append("<td height='22' width='40px' align='center' bgcolor='#e2e2e2'>席别</td>");
-            sb_content.Append("<td align='center' >" + xibie  + "</td>");
+            sb_content.Append("<td align='center' >" + SecurityElement.Escape(xibie)  + "</td>");
 
             sb_content.Append("</tr>");
             sb_content.Append("<tr bgcolor='#ffffff'> ");
@@ -144,7 +143,7 @@ namespace CN.RALLANIX.DB
             if (tel.Length > 0) id = id + " 联系电话：" + tel;
             sb_content.Append("<tr bgcolor='#ffffff'> ");
             sb_content.Append("<td height='22' align='center' bgcolor='#e2e2e2'>其他说明</td>");
-            sb_content.Append("<td align='center' >" + id  + "<br/>" + memo +" </td>");
+            sb_content.Append("<td align='center' >" + SecurityElement.Escape(id)  + "<br/>" + SecurityElement.Escape(memo) +" </td>");
 
             sb_content.Append("</tr></table>");
             string str_path, str_content;
@@ -155,14 +154,19 @@ namespace CN.RALLANIX.DB
                 str_path="";
             }
             str_content = fc.ReaderFileData(str_path+"moban/epiao.htm");
-            str_content = str_content.Replace("#checi#",checi);
-            str_content = str_content.Replace("#area#",chufazhan);
-            str_content = str_content.Replace("#area1#",daodazhan);
+            str_content = str_content.Replace("#checi#",SecurityElement.Escape(checi));
+            str_content = str_content.Replace("#area#",SecurityElement.Escape(chufazhan));
+            str_content = str_content.Replace("#area1#",SecurityElement.Escape(daodazhan));
             str_content = str_content.Replace("#infotype#", Enum.GetName(typeof(infoType), infoType));
             str_content = str_content.Replace("#contentsub#", sb_content.ToString());
 
 
-            fc.WriteFileText(str_path + "epiao/" + fadate + "/" + lastid + ".html", str_content);
+            // 发车日期和 lastid 来自采集的页面，写出的文件必须留在 epiao 目录里
+            string str_file = str_path + "epiao/" + fadate + "/" + lastid + ".html";
+            if (fc.checkValidSessionPath(str_file).FullName.StartsWith(fc.checkValidSessionPath(str_path + "epiao").FullName + System.IO.Path.DirectorySeparatorChar))
+            {
+                fc.WriteFileText(str_file, str_content);
+            }
         }
 
         /// <summary>
@@ -170,7 +174,7 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public string getLastID(int fromtype)
         {
-            return ExecuteScalar("select max(lastid) as lastid from epiao  where comefrom="+fromtype+" ").ToString();
+            return ExecuteScalar("select max(cast(lastid as int)) as lastid from epiao  where comefrom="+fromtype+" ").ToString();
 
         }
 

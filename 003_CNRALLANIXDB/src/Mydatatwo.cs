@@ -17,12 +17,13 @@ namespace CN.RALLANIX.DB
 		
 		// 加载数据库连接字符串，从Web.Config中读取配置文件
 		public static string Connstring = ConfigurationSettings.AppSettings["Myconn"];
-		// 创建连接对象
+		// 创建连接对象（Closeconnection 用；各执行方法每次另建自己的连接，请求之间不共用）
 		public static IDbConnection conn = Mydataone.Createconnection(Connstring);
 
 		// 执行SQL，返回单一记录（传入SQL语句）
 		public static string Executescalar(string com, CommandType commandtype)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			string obj = "";
 			try
 			{
@@ -30,9 +31,10 @@ namespace CN.RALLANIX.DB
 				{
 					conn.Open();
 					IDbCommand dbcommand = Mydataone.Createcommand(com, commandtype, Connstring,conn);
-					if(dbcommand.ExecuteScalar() != null)
+					object value = dbcommand.ExecuteScalar();
+					if(value != null)
 					{
-						obj = dbcommand.ExecuteScalar().ToString();
+						obj = value.ToString();
 					}
 				}
 			}
@@ -53,6 +55,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL，返回单一记录（传入SQL语句）
 		public static string Executescalar(string com, CommandType commandtype, IDataParameter[] param)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			string obj = "";
 			try
 			{
@@ -60,9 +63,10 @@ namespace CN.RALLANIX.DB
 				{
 					conn.Open();
 					IDbCommand dbcommand = Mydataone.Createcommand(com, commandtype, Connstring, param, conn);
-					if(dbcommand.ExecuteScalar() != null)
+					object value = dbcommand.ExecuteScalar();
+					if(value != null)
 					{
-						obj = dbcommand.ExecuteScalar().ToString();
+						obj = value.ToString();
 					}
 				}
 			}
@@ -83,6 +87,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL，返回受影响的行数（传入SQL语句）
 		public static int Executenonquery(string com, CommandType commandtype)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			int retcount = 0;
 			try
 			{
@@ -110,6 +115,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL，返回受影响的行数（传入SQL语句）
 		public static int Executenonquery(string com, CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			int retcount = 0;
 			try
 			{
@@ -137,6 +143,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL，返回DataReader对象（传入SQL语句）
 		public static IDataReader Executereader(string com, CommandType commandtype)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			IDataReader objreader = null;
 			try
 			{
@@ -149,6 +156,7 @@ namespace CN.RALLANIX.DB
 			}
 			catch(Exception e)
 			{
+				conn.Close();
 				throw e;
 			}
 			return objreader;
@@ -157,6 +165,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL，返回DataReader对象（传入SQL语句）
 		public static IDataReader Executereader(string com, CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			IDataReader objreader = null;
 			try
 			{
@@ -169,6 +178,7 @@ namespace CN.RALLANIX.DB
 			}
 			catch(Exception e)
 			{
+				conn.Close();
 				throw e;
 			}
 			return objreader;
@@ -177,6 +187,7 @@ namespace CN.RALLANIX.DB
 		// 返回DataSet对象
 		public static DataSet Executedataset(string com, CommandType commandtype)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			DataSet objdataset = null;
 			try
 			{
@@ -206,6 +217,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL返回DataSet对象
 		public static DataSet Executedataset(string com, CommandType commandtype, IDataParameter[] param)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			DataSet objdataset = null;
 			try
 			{
@@ -235,6 +247,7 @@ namespace CN.RALLANIX.DB
 		// 返回Table对象
 		public static DataTable Executetable(string com, CommandType commandtype)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			DataSet objdataset = null;
 			DataTable objtable = null;
 			try
@@ -266,6 +279,7 @@ namespace CN.RALLANIX.DB
 		// 执行SQL返回Table对象
 		public static DataTable Executetable(string com , CommandType commandtype, IDataParameter[] param)
 		{
+			IDbConnection conn = Mydataone.Createconnection(Connstring);
 			DataSet objdataset = null;
 			DataTable objtable = null;
 			try

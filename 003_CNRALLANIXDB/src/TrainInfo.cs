@@ -387,7 +387,7 @@ namespace CN.RALLANIX.DB
         {
             string str;
             object ss = ExecuteScalar("select a.area_name+'_'+a.area_provice+'_'+cast(b.id as varchar(8)) as id  from t_trainarea a left join t_provice b on a.area_provice =b.provicename where a.id='" + SafeSql(zhandi) + "' ");
-            if (ss == null)
+            if (ss == null || ss == DBNull.Value)
             {
                 str = "";
                 provname="";

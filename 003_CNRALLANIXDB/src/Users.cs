@@ -57,8 +57,8 @@ namespace CN.RALLANIX.DB
 			DataView dv=(DataView)Vld_User(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(dv.Count>0)
 			{
-				HttpContext.Current.Response.Cookies.Add(new HttpCookie("username",dv[0]["mem_Name"].ToString()));
-				HttpContext.Current.Response.Cookies.Add(new HttpCookie("usercode",dv[0]["stat_Code"].ToString()));
+				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("username",dv[0]["mem_Name"].ToString()));
+				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("usercode",dv[0]["stat_Code"].ToString()));
 				if(!Int32.Equals(day,0))
 				{
 					HttpContext.Current.Response.Cookies["username"].Expires=DateTime.Now.AddDays(day+30);
@@ -77,7 +77,7 @@ namespace CN.RALLANIX.DB
 			DataView dv=(DataView)Vld_Admin(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(dv.Count>0)
 			{
-				HttpContext.Current.Response.Cookies.Add(new HttpCookie("memhashKey",dv[0][0].ToString()));
+				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("memhashKey",dv[0][0].ToString()));
 			}
 			else
 			{
@@ -109,8 +109,8 @@ namespace CN.RALLANIX.DB
 					strSql="INSERT INTO blog_Member (mem_Name, mem_Password, mem_Sex, mem_Email, mem_HomePage, mem_QQ) VALUES ('"
 						+ SqlText(Username)+"', '"+StringUtil.EncryptPassword(Password,"MD5")+"','"+SqlText(Gender)+"', '"+SqlText(Email)+"', '"+SqlText(Homepage)+"', '"+SqlText(Qq)+"')";
 					ExecuteSqlWithTransaction(strSql);
-					HttpContext.Current.Response.Cookies.Add(new HttpCookie("username",Username));
-					HttpContext.Current.Response.Cookies.Add(new HttpCookie("usercode","000000110000"));
+					HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("username",Username));
+					HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("usercode","000000110000"));
 					Jscript.AlertAndRedirect("恭喜您，注册成功","login.aspx");
 				}
 				catch
@@ -140,7 +140,7 @@ namespace CN.RALLANIX.DB
 				}
 				strSql+="mem_Sex="+SqlToken(Gender)+",mem_Email='"+SqlText(Email)+"',mem_HideEmail="+SqlToken(HideEmail)+",mem_HomePage='"+SqlText(Homepage)+"',mem_QQ='"+SqlText(Qq)+"' where  mem_Name='"+SqlText(Username)+"'";
 				ExecuteSqlWithTransaction(strSql);
-				HttpContext.Current.Response.Cookies.Add(new HttpCookie("username",Username));
+				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("username",Username));
 				Jscript.JavaScriptLocationHref("index.htm");
 			}
 			catch

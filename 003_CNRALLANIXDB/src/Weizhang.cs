@@ -53,7 +53,7 @@ namespace CN.RALLANIX.DB
             int shang = (Convert.ToInt32(PageIndex) - 1) * Convert.ToInt32(PageSize);
             string sql = "Select top " + Convert.ToInt32(PageSize) + " * From weizhang where 1=1 ";
             if (SearchCondition != "") { sql += " and " + SearchCondition; }
-            if (Convert.ToInt32(PageIndex) > 1) { sql += " and id>" + shang; }
+            if (Convert.ToInt32(PageIndex) > 1) { sql += " and id not in (select top " + shang + " id from weizhang where 1=1" + (SearchCondition != "" ? " and " + SearchCondition : "") + (OrderList != "" ? " order by " + OrderList : "") + ")"; }
             if (OrderList != "") { sql += " order by " + OrderList; }
             return this.dataView(sql);
         }
@@ -103,7 +103,7 @@ namespace CN.RALLANIX.DB
         /// <returns></returns>
         private string addHttp(string url)
         {
-            if (!url.StartsWith("http://")) { url = "http://" + url; }
+            if (!url.StartsWith("http://") && !url.StartsWith("https://")) { url = "http://" + url; }
             return url;
         }
 

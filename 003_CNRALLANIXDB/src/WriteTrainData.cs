@@ -238,8 +238,9 @@ namespace CN.RALLANIX.DB
             int getHtmlTimes=0;
             strCheci="http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi="+checi;
             outerfile = gr.GetRemoteHtmlCode_WebRequest(strCheci, "get","", "gb2312");
-            while(outerfile.IndexOf("系统错误，无法显示你所需要的数据")>=0)
+            while(outerfile.IndexOf("系统错误，无法显示你所需要的数据")>=0 && getHtmlTimes<10)
             {
+                System.Threading.Thread.Sleep(1000);
                 outerfile = gr.GetRemoteHtmlCode_WebRequest(strCheci, "get","", "gb2312");
                 getHtmlTimes++;
             }
@@ -308,7 +309,7 @@ namespace CN.RALLANIX.DB
                     {
                         riqi="";
                         oldgotime =goarea;
-                        comegotime.Replace("分","");
+                        comegotime=comegotime.Replace("分","");
 
                     }
                     else

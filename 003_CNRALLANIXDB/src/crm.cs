@@ -83,7 +83,7 @@ namespace CN.RALLANIX.DB
             int shang = (Convert.ToInt32(PageIndex) - 1) * Convert.ToInt32(PageSize);
             string sql = "Select top " + Convert.ToInt32(PageSize) + " * From crm where 1=1 ";
             if (SearchCondition != "") { sql += " and " + SearchCondition; }
-            if (Convert.ToInt32(PageIndex) > 1) { sql += " and id>" + shang; }          
+            if (Convert.ToInt32(PageIndex) > 1) { sql += " and id not in (select top " + shang + " id from crm where 1=1" + (SearchCondition != "" ? " and " + SearchCondition : "") + (OrderList != "" ? " order by " + OrderList : "") + ")"; }          
             if (OrderList != "") { sql += " order by " + OrderList; }
             return this.dataView(sql);
         }

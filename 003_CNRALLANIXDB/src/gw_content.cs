@@ -37,7 +37,7 @@ namespace CN.RALLANIX.DB
 
        private string addHttp(string url)
        {
-           if(!url.StartsWith("http://")){
+           if(!url.StartsWith("http://") && !url.StartsWith("https://")){
                url="http://"+url;
            }
            return url;
@@ -122,7 +122,7 @@ namespace CN.RALLANIX.DB
 			int pagecount = (Convert.ToInt32(PageIndex) -1 ) * Convert.ToInt32(PageSize);
 			string strSql = "Select top " + PageSize + " * From gw_content where 1=1 ";
 			if(SearchCondition != "") strSql += " and " + SearchCondition;
-			if(Convert.ToInt32(PageIndex) > 1) strSql  += " and id>" + pagecount;
+			if(Convert.ToInt32(PageIndex) > 1) strSql  += " and id not in (select top " + pagecount + " id from gw_content where 1=1" + (SearchCondition != "" ? " and " + SearchCondition : "") + (OrderList != "" ? " order by " + OrderList : "") + ")";
 			if(OrderList != "") strSql += " order by " + OrderList;
 			return dataView(strSql);
 		}
@@ -341,7 +341,7 @@ namespace CN.RALLANIX.DB
                     if(temp.Length>=i)
                     {
                         string[] temp2 = temp[i-1].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                        str_content = str_content.Replace("#gwothurl" + i + "#", addHttp(temp2[1]));
+                        str_content = str_content.Replace("#gwothurl" + i + "#", temp2.Length > 1 ? addHttp(temp2[1]) : "");
                         str_content = str_content.Replace("#gwothcontent" + i + "#", temp2[0]);
                     }
                     else

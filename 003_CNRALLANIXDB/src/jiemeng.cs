@@ -24,7 +24,7 @@ namespace CN.RALLANIX.DB
              object obj = ExecuteScalar("select zcontent from zhougongjiemeng where charindex('" + jmname + "',  zdream)>0  ");
              if (obj == null)
              {
-                 return "没有找到<span class='redb'>" + jmname + "</span>的相关解释";
+                 return "没有找到<span class='redb'>" + System.Security.SecurityElement.Escape(jmname) + "</span>的相关解释";
              }
              else
              {

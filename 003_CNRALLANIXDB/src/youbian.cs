@@ -74,7 +74,7 @@ namespace CN.RALLANIX.DB
         public DataView getCityZip(string provid, string cityid,out string provname,out string cityname,out string quhao,out string zipcode)
         {
             object obj = ExecuteScalar("select provicename+'_'+city+'_'+quhao+'_'+zipcode from t_weather a left join t_provice b on a.prov=b.id where a.id='" + escape(cityid) + "' and a.prov='" + escape(provid) + "'");
-            if (obj == null)
+            if (obj == null || obj == DBNull.Value)
             {
                 provname = "";
                 quhao = "";

@@ -17,6 +17,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static string Executescalar(String com,CommandType commandtype)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			string myresult="";
 			try
 			{    
@@ -24,9 +25,10 @@ namespace COM.CYVEVEX.DB
 				{
 					conn.Open();  //打开数据库的链接
 					IDbCommand scom=Mydataone.Createcommand(com,commandtype,Connstring,conn);
-					if(scom.ExecuteScalar()!=null)
+					object value=scom.ExecuteScalar();
+					if(value!=null)
 					{
-						myresult=scom.ExecuteScalar().ToString();
+						myresult=value.ToString();
 					}
 				}
 				return(myresult);
@@ -43,6 +45,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static string Executescalar(String com,CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			string myresult="";
 			try
 			{    
@@ -50,9 +53,10 @@ namespace COM.CYVEVEX.DB
 				{
 					conn.Open();  //打开数据库的链接
 					IDbCommand scom=Mydataone.Createcommand(com,commandtype,Connstring,param,conn);
-					if(scom.ExecuteScalar()!=null)
+					object value=scom.ExecuteScalar();
+					if(value!=null)
 					{
-						myresult=scom.ExecuteScalar().ToString();
+						myresult=value.ToString();
 					}
 				}
 				return(myresult);
@@ -69,6 +73,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static int Executenonquery(String com,CommandType commandtype)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			int myresult=0;
 			try
 			{
@@ -92,6 +97,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static int Executenonquery(String com,CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			int myresult=0;
 			try
 			{
@@ -115,6 +121,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static IDataReader Executereader(String com,CommandType commandtype)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			IDataReader myreader = null;
 			try
 			{
@@ -128,12 +135,14 @@ namespace COM.CYVEVEX.DB
 			}
 			catch (Exception err)
 			{
+				conn.Close();
 				throw(err);
 			}
 			
 		}
 		public static IDataReader Executereader(String com,CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			IDataReader myreader = null;
 			try
 			{
@@ -147,11 +156,13 @@ namespace COM.CYVEVEX.DB
 			}
 			catch (Exception err)
 			{
+				conn.Close();
 				throw(err);
 			}
 		}
 		public static DataSet Executedataset(String com,CommandType commandtype)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			DataSet myresult=null;
 			try
 			{    
@@ -177,6 +188,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static DataSet Executedataset(String com,CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			DataSet myresult=null;
 			try
 			{    
@@ -202,6 +214,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static DataTable Executetable(String com,CommandType commandtype)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			DataSet myresult=null;
 			DataTable dt=null;
 			try
@@ -229,6 +242,7 @@ namespace COM.CYVEVEX.DB
 		}
 		public static DataTable Executetable(String com,CommandType commandtype,IDataParameter[] param)
 		{
+			IDbConnection conn=Mydataone.Createconnection(Connstring);
 			DataSet myresult=null;
 			DataTable dt=null;
 			try

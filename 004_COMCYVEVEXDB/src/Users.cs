@@ -59,8 +59,8 @@ namespace COM.CYVEVEX.DB
 			System.Data.DataView myDataView=Vld_User(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(myDataView.Count>0)                         //比较用户名和密码 
 			{    
-				System.Web.HttpCookie cUserName = new System.Web.HttpCookie("username",myDataView[0]["mem_Name"].ToString());
-				System.Web.HttpCookie cUserCode = new System.Web.HttpCookie("usercode",myDataView[0]["stat_Code"].ToString());
+				System.Web.HttpCookie cUserName = UsersInfo.NewCookie("username",myDataView[0]["mem_Name"].ToString());
+				System.Web.HttpCookie cUserCode = UsersInfo.NewCookie("usercode",myDataView[0]["stat_Code"].ToString());
 
 				HttpContext.Current.Response.Cookies.Add(cUserName);
 				HttpContext.Current.Response.Cookies.Add(cUserCode);
@@ -88,7 +88,7 @@ namespace COM.CYVEVEX.DB
             System.Data.DataView myDataView=Vld_Admin(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(myDataView.Count>0)                         //比较用户名和密码 
 			{       
-				System.Web.HttpCookie cUserName = new System.Web.HttpCookie("memhashKey",myDataView[0][0].ToString());
+				System.Web.HttpCookie cUserName = UsersInfo.NewCookie("memhashKey",myDataView[0][0].ToString());
 				HttpContext.Current.Response.Cookies.Add(cUserName);
 			}
 			else 
@@ -121,8 +121,8 @@ namespace COM.CYVEVEX.DB
 			{    
 				strSql="INSERT INTO blog_Member (mem_Name, mem_Password, mem_Sex, mem_Email, mem_HomePage, mem_QQ) VALUES ('"+SqlSafe.Quote(Username)+"', '"+StringUtil.EncryptPassword(Password,"MD5")+"','"+SqlSafe.Quote(Gender)+"', '"+SqlSafe.Quote(Email)+"', '"+SqlSafe.Quote(Homepage)+"', '"+SqlSafe.Quote(Qq)+"')";
 				ExecuteSqlWithTransaction(strSql);
-				HttpContext.Current.Response.Cookies.Add(new System.Web.HttpCookie("username",Username));
-				HttpContext.Current.Response.Cookies.Add(new System.Web.HttpCookie("usercode","000000110000"));
+				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("username",Username));
+				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("usercode","000000110000"));
 				Jscript.AlertAndRedirect("恭喜您，注册成功","login.aspx");
 			}
 			catch
@@ -144,14 +144,20 @@ namespace COM.CYVEVEX.DB
 			Qq=StringUtil.InputText(Qq,10);
 			try
 			{    
-				strSql="update blog_member set ";
+				// 只写入填了的项，空的保留原值（修改密码页只传密码）
+				strSql="update blog_member set mem_Name=mem_Name";
 				if(Password!="") 
 				{
-					strSql+= "mem_Password='"+StringUtil.EncryptPassword(Password,"MD5")+"'";
+					strSql+= ",mem_Password='"+StringUtil.EncryptPassword(Password,"MD5")+"'";
 				}
+				if(Gender!="") strSql+=",mem_Sex=@Gender";
+				if(Email!="") strSql+=",mem_Email=@Email";
+				if(HideEmail!="") strSql+=",mem_HideEmail=@HideEmail";
+				if(Homepage!="") strSql+=",mem_HomePage=@Homepage";
+				if(Qq!="") strSql+=",mem_QQ=@Qq";
                 
 				strSql+= " where  mem_Name='"+SqlSafe.Quote(Username)+"'";
-                ExecuteSqlWithTransaction(strSql);
+                ExecuteSqlWithTransaction(strSql,sqlParam("@Gender",Gender),sqlParam("@Email",Email),sqlParam("@HideEmail",HideEmail),sqlParam("@Homepage",Homepage),sqlParam("@Qq",Qq));
 			}
 			catch
 			{    

@@ -306,12 +306,14 @@ namespace COM.CYVEVEX.DB
             FileControl fc = new FileControl();
             string bb, cc;
             int n = 0;
-            // The train number goes into the query string as given. The page is requested again as
-            // long as it contains the site's error text. n counts the extra requests.
+            // The train number goes into the query string as given. The page is requested again,
+            // a second apart, while it contains the site's error text, at most ten more times;
+            // n counts the extra requests. A page still in error is then logged by readFromTrainOrg.
             cc = "http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + checi;
             bb = gr.GetRemoteHtmlCode_WebRequest(cc, "get", "", "gb2312");
-            while (bb.IndexOf("系统错误，无法显示你所需要的数据") >= 0)
+            while (bb.IndexOf("系统错误，无法显示你所需要的数据") >= 0 && n < 10)
             {
+                System.Threading.Thread.Sleep(1000);
                 bb = gr.GetRemoteHtmlCode_WebRequest(cc, "get", "", "gb2312");
                 n++;
             }
@@ -344,7 +346,7 @@ namespace COM.CYVEVEX.DB
             }
             catch (Exception)
             {
-                EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误车次" + lineID, EventLogType.SuccessAudit);
+                EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误车次" + lineID, EventLogType.Warning);
                 return;
             }
             string info = "</table><br> <table border=0 bgcolor=#0033cc cellspacing=1 cellpadding=0 width=560 align=center>";

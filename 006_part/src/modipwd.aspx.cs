@@ -21,6 +21,11 @@ public class admin_modipwd : System.Web.UI.Page
     }
     protected void Button1_Click(object sender, EventArgs e)
     {
+        // 两个密码框必填：客户端没有校验时也不改成空密码
+        if (!Page.IsValid)
+        {
+            return;
+        }
         string pwd = txtpwd.Text.Trim();
         string pwd1 = txtpwd1.Text.Trim();
 

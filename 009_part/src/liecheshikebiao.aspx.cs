@@ -171,6 +171,8 @@ public partial class queryzhan : System.Web.UI.Page
                 break;
             case 4: newComeTime = "第5日" + comeTime;
                 break;
+            case 5: newComeTime = "第6日" + comeTime;
+                break;
             default: newComeTime = comeTime;
                 break;
         }

@@ -8,6 +8,7 @@
         {
             case "fenxi": data.fenxiTieLuFile(Request["path"]); break;
             case "update": data.UpdateTrainInfo(Request["checi"]); break;
+            case "remote3": new CN.RALLANIX.DB.WriteTrainData().UpdateTrainInfo(Request["checi"]); break;
             case "qingchu": data.qingchu(); break;
             case "register3": new CN.RALLANIX.DB.Users().Add_blog_Member(Request["name"], Request["pwd"], "男", "a@b.cn", "b.cn", "1"); break;
             case "register4": new COM.CYVEVEX.DB.Users().Add_blog_Member(Request["name"], Request["pwd"], "男", "a@b.cn", "b.cn", "1"); break;
@@ -16,6 +17,7 @@
             case "update3": new CN.RALLANIX.DB.Users().UP_blog_Member(Request["name"], Request["pwd"], "1", "c@d.cn", "0", "d.cn", "2"); break;
             case "gwtemp": new CN.RALLANIX.DB.gw_content().GWContent_Update_Temp(); break;
             case "admin3": new CN.RALLANIX.DB.Users().VldAminLogin(Request["name"], Request["pwd"]); break;
+            case "whoami": Response.Write(COM.CYVEVEX.COMP.UsersInfo.GetUserName + "," + COM.CYVEVEX.COMP.UsersInfo.GetUserCode + "," + COM.CYVEVEX.COMP.UsersInfo.GetmemhashKey + ","); break;
         }
         Response.Write("done");
     }
