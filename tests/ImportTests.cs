@@ -68,7 +68,7 @@ public class ImportTests
         // A page that stays in error is given up after ten more requests, in both libraries.
         string failing = "K" + new Random().Next(1000, 9999);
         File.WriteAllBytes(file.Substring(0, file.Length - line.Length) + failing, gb.GetBytes("<html>系统错误，无法显示你所需要的数据</html>"));
-        foreach (string job in new[] { "update", "remote3" })
+        foreach (string job in new[] { "update", "remoteRallanix" })
             Assert.Equal("done", Job("job=" + job + "&checi=" + failing));
         Assert.Equal(0, new TrainInfo().getCheciSub(failing).Count);
     }

@@ -46,24 +46,24 @@ public class LibraryJobTests
     }
 
     [Fact]
-    public void Members003()
+    public void MembersOfCnRallanixDb()
     {
         string name = "m" + Unique();
-        MemberRequests("3", name);
+        MemberRequests("Rallanix", name);
         var users = new Users();
         Assert.True(users.Vld_UserName(name));
-        Assert.StartsWith(name + ",", Who(Site.Job("job=update3&name=" + name + "&pwd=pw2")));
+        Assert.StartsWith(name + ",", Who(Site.Job("job=updateRallanix&name=" + name + "&pwd=pw2")));
         Assert.Equal("c@d.cn", users.blog_Mem(name)[0]["mem_Email"]);
         Assert.Equal(1, users.Vld_User(name, "pw2").Count);
-        ListSearchStatusDelete("admin3", users.Member_SELECT, users.Member_SELECT, users.Member_UPDATE, users.Member_DELETE, name);
+        ListSearchStatusDelete("adminRallanix", users.Member_SELECT, users.Member_SELECT, users.Member_UPDATE, users.Member_DELETE, name);
     }
 
     [Fact]
-    public void Members004()
+    public void MembersOfComCyvevexDb()
     {
         string name = "m" + Unique();
-        MemberRequests("4", name);
-        Assert.Equal("/admin/welcome.aspx", Site.Job("job=login4&name=" + name + "&pwd=pw1").Headers.Location.OriginalString);
+        MemberRequests("Cyvevex", name);
+        Assert.Equal("/admin/welcome.aspx", Site.Job("job=loginCyvevex&name=" + name + "&pwd=pw1").Headers.Location.OriginalString);
         var users = new COM.CYVEVEX.DB.Users();
         users.UP_blog_Member(name, "pw2", "", "", "", "", "");
         Assert.Equal(1, users.Vld_User(name, "pw2").Count);
@@ -140,7 +140,7 @@ public class LibraryJobTests
         Assert.Equal(u, m3.module_Select(module)[0]["type"]);
         Assert.Contains(u, Column(m4.module_Select(), "type"));
         Assert.Contains(u, Column(m3.Content_Side_Calendar("2011-03-01", "2011-03-31"), "log_title"));
-        // 004 writes Access date literals (#...#): SQL Server rejects them, so nothing comes back and the error is logged.
+        // COM.CYVEVEX.DB writes Access date literals (#...#): SQL Server rejects them, so nothing comes back and the error is logged.
         Assert.Equal(0, m4.Content_Side_Calendar("2011-03-01", "2011-03-31").Count);
         Assert.Contains("(dataView) :错误sql:SELECT log_id,log_title,log_PostTime,log_IsShow FROM blog_Content where log_PostTime > #2011-03-01", Site.LogFile.Substring(log.Length));
         foreach (DataView archive in new[] { m3.Content_archive(), m4.Content_archive() })

@@ -119,7 +119,7 @@ public class PageTests
         Admin("secret");
         // Cookies that a visitor writes himself are not a login.
         Assert.StartsWith("<script type=\"text/javascript\">alert('您不是管理员", Site.Get("/control.aspx", "usercode=000000000010; username=admin; memhashKey=admin").Text());
-        string admin = Site.Job("job=login4&name=admin&pwd=member").Cookies();
+        string admin = Site.Job("job=loginCyvevex&name=admin&pwd=member").Cookies();
         Assert.Contains("name=\"adpass\"", Site.Get("/control.aspx", admin).Text());
         var wrong = Site.PostBack("/control.aspx", new Dictionary<string, string> { { "adpass", "wrong" }, { "Button1", "登录" } }, admin);
         Assert.StartsWith("<script type=\"text/javascript\">alert('用户名或密码不正确！');", wrong.Text());
