@@ -13,7 +13,7 @@ namespace CN.RALLANIX.DB
 {
     public class WriteTrainData : DataAccess
     {
-        public delegate void FXInfo(string temp,string temp1) ;
+        public delegate void FXInfo(string text,string filename) ;
         /// <summary>
 		/// 遍历文件
 		/// </summary>
@@ -54,28 +54,28 @@ namespace CN.RALLANIX.DB
         private COM.CYVEVEX.COMP.GetRemoteObj gr=new COM.CYVEVEX.COMP.GetRemoteObj();
         public void Areafenxi(string text,string filename)
 		{
-            string areaName,inFileName,areaKey;
-            string[]  strARY;
-				areaName=StringUtil.GetContent(text,"<title>","省列车时刻表在线查询</title>",2);
+            string provice,pinyin,stations;
+            string[]  names;
+				provice=StringUtil.GetContent(text,"<title>","省列车时刻表在线查询</title>",2);
 				
-			    areaKey=StringUtil.GetContent(text,"点击车站名称进入查看经过该站的列车，车站名称按拼音顺序排列）</span>","<strong>输入<font color=",2);
+			    stations=StringUtil.GetContent(text,"点击车站名称进入查看经过该站的列车，车站名称按拼音顺序排列）</span>","<strong>输入<font color=",2);
                 
-				areaKey=gr.RemoveHTML(areaKey);
-				areaKey=areaKey.Replace("&nbsp;",".");
-				areaKey=areaKey.Replace("\r",".");
-				areaKey=areaKey.Replace("\n",".");
-				areaKey=areaKey.Replace("\t",".");
-				areaKey=gr.GetUnicode(areaKey,".");
-				char[] spchar = ".".ToCharArray();   //分割字符串用
-                strARY = areaKey.Split(spchar, System.StringSplitOptions.RemoveEmptyEntries);
+				stations=gr.RemoveHTML(stations);
+				stations=stations.Replace("&nbsp;",".");
+				stations=stations.Replace("\r",".");
+				stations=stations.Replace("\n",".");
+				stations=stations.Replace("\t",".");
+				stations=gr.GetUnicode(stations,".");
+				char[] separators = ".".ToCharArray();   //分割字符串用
+                names = stations.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
 				
 				int i;
 				
-				for( i=0;i< strARY.Length;i++)
+				for( i=0;i< names.Length;i++)
 				{
-					inFileName=StringUtil.UtilIndexCode(strARY[i]);
+					pinyin=StringUtil.UtilIndexCode(names[i]);
                     
-					area.Area_Insert(strARY[i],areaName,inFileName);
+					area.Area_Insert(names[i],provice,pinyin);
 				}
 			
 		}
@@ -117,34 +117,34 @@ namespace CN.RALLANIX.DB
 		#region 从网站上分析车次信息,并存入数据库
 		private void ipCheciFenxi(string text,string filename)
 		{
-            string[] strARY;
+            string[] tokens;
 			int intKilo;
             string proctime;
 			FileControl fileC=new FileControl();
-			char [] spchar ={' '};
+			char [] separators ={' '};
 				text=StringUtil.GetContent(text, "到达时间</th></tr></thead>", "请选择上面相应的省、市进入查询或： ", 2);
 				text=StringUtil.NoHTML(text);
 				text=text.Replace("\t"," ");
-                strARY = text.Split(spchar, System.StringSplitOptions.RemoveEmptyEntries);
+                tokens = text.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
 				//如果格式不对
-				if(strARY.Length<=0||strARY.Length%9!=0)
+				if(tokens.Length<=0||tokens.Length%9!=0)
 				{
 					EventLogFactory.WriteEntry("ipCheciFenxi","错误内部文件名"+filename,EventLogType.Error);
 					return;
 				}
-				for(int j=0;j<strARY.Length/9;j++)
+				for(int j=0;j<tokens.Length/9;j++)
 				{
 					int k=j*9;
-                    TrainInfo temp = new TrainInfo();
-                    if(!temp.blnTrainLine(strARY[k].ToString()))
+                    TrainInfo ti = new TrainInfo();
+                    if(!ti.blnTrainLine(tokens[k].ToString()))
                     {
-                        string txtCheci=CheciFileName(strARY[k]);
-                        text=fileC.ReaderFileData("huochedata\\checi\\"+txtCheci+".htm");
+                        string fileName=CheciFileName(tokens[k]);
+                        text=fileC.ReaderFileData("huochedata\\checi\\"+fileName+".htm");
                         text=gr.ReplaceEnterSpace(text);
-                        string[] skarray=ipLineInfo(text);
-                        if(skarray.Length<=0||skarray.Length%6!=0)
+                        string[] stops=ipLineInfo(text);
+                        if(stops.Length<=0||stops.Length%6!=0)
                         {
-                            EventLogFactory.WriteEntry("ipCheciFenxi","错误内部文件名"+txtCheci,EventLogType.Error);
+                            EventLogFactory.WriteEntry("ipCheciFenxi","错误内部文件名"+fileName,EventLogType.Error);
                     
                         }
                         else
@@ -152,16 +152,16 @@ namespace CN.RALLANIX.DB
                             intKilo=0;
                             proctime=StringUtil.GetContent(text, "全程耗时：", "</td>\t<td>全程距离", 2);
                             intKilo = Convert.ToInt32(StringUtil.GetContent(text, "<td>全程距离：", "公里</td>", 2));
-                            TrainInfo tt = new TrainInfo(0, 0, 0, 0, intKilo, strARY[k], strARY[k + 1], strARY[k + 3], strARY[k + 8], proctime,strARY[k + 2],strARY[k + 7],2);
-                            if (!tt.blnTrainLine())
+                            TrainInfo train = new TrainInfo(0, 0, 0, 0, intKilo, tokens[k], tokens[k + 1], tokens[k + 3], tokens[k + 8], proctime,tokens[k + 2],tokens[k + 7],2);
+                            if (!train.blnTrainLine())
                             {
-                                for (int i = 0; i < skarray.Length / 6; i++)
+                                for (int i = 0; i < stops.Length / 6; i++)
                                 {
                                     int h = i * 6;
-                                    skarray[2] = skarray[3];
-                                    skarray[skarray.Length - 3] = skarray[skarray.Length - 4];
+                                    stops[2] = stops[3];
+                                    stops[stops.Length - 3] = stops[stops.Length - 4];
                                     //如果是有效的起始时间和停留时间
-                                    if(skarray[3].Length==5&& skarray[h+2].Length==5  &&skarray[h+4].Length==5)
+                                    if(stops[3].Length==5&& stops[h+2].Length==5  &&stops[h+4].Length==5)
                                     {
                                         string riqi;
                                         if (i == 0)
@@ -171,14 +171,14 @@ namespace CN.RALLANIX.DB
                                         }
                                         else
                                         {
-                                            proctime = jisuanRiqi(skarray[3], skarray[h + 2], skarray[h + 4],out riqi);
+                                            proctime = jisuanRiqi(stops[3], stops[h + 2], stops[h + 4],out riqi);
                                         }
 
-                                        tt.LineInfo_Insert(strARY[k], skarray[h + 1], Convert.ToInt32(skarray[h]), skarray[h + 2], skarray[h + 3], proctime, Convert.ToInt32(skarray[h + 5]), riqi, 0, 0, 0, 0);
+                                        train.LineInfo_Insert(tokens[k], stops[h + 1], Convert.ToInt32(stops[h]), stops[h + 2], stops[h + 3], proctime, Convert.ToInt32(stops[h + 5]), riqi, 0, 0, 0, 0);
                                     }
                                 }
 
-                                tt.TrainInfo_Insert();
+                                train.TrainInfo_Insert();
                             }
                         }
                     }
@@ -189,23 +189,23 @@ namespace CN.RALLANIX.DB
 		#region 分析车次的运行线路
 		private string[] ipLineInfo(string text)
 		{
-            string[] strARY;
-            string[] strARY1 = new string[1];
-            strARY1[0] = " ";
+            string[] cells;
+            string[] separators = new string[1];
+            separators[0] = " ";
 			text=StringUtil.GetContent(text, "里程（公里）", "输入", 2);
 			text=StringUtil.NoHTML(text);
 			text=text.Replace("\t"," ");
-            strARY = text.Split(strARY1, System.StringSplitOptions.RemoveEmptyEntries);
-            return strARY;
+            cells = text.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
+            return cells;
 		}
 		#endregion
         #region 处理数据
         public void dealInfo(string path)
         {
 
-            FileControl ff = new FileControl();
-            FileSystemInfo VSI = ff.checkValidSessionPath(path);
-            diguiFileCheCi(VSI, new FXInfo(Areafenxi));
+            FileControl file = new FileControl();
+            FileSystemInfo dirInfo = file.checkValidSessionPath(path);
+            diguiFileCheCi(dirInfo, new FXInfo(Areafenxi));
         }
 
         public void cbTrain(string path)
@@ -214,9 +214,9 @@ namespace CN.RALLANIX.DB
             ExecuteSql("delete t_traininfo") ;
             
             
-              FileControl ff = new FileControl();
-             FileSystemInfo VSI = ff.checkValidSessionPath(path);
-             diguiFile(VSI, new FXInfo(ipCheciFenxi));
+              FileControl file = new FileControl();
+             FileSystemInfo dirInfo = file.checkValidSessionPath(path);
+             diguiFile(dirInfo, new FXInfo(ipCheciFenxi));
         }
         /// <summary>
         /// 分析上述的结果
@@ -224,9 +224,9 @@ namespace CN.RALLANIX.DB
         /// <param name="path"></param>
         public void fenxiTieLuFile(string path)
         {
-            FileControl ff = new FileControl();
-            FileSystemInfo VSI = ff.checkValidSessionPath(path);
-            diguiFile(VSI, new FXInfo(readFromTrainOrg));
+            FileControl file = new FileControl();
+            FileSystemInfo dirInfo = file.checkValidSessionPath(path);
+            diguiFile(dirInfo, new FXInfo(readFromTrainOrg));
         }
         #endregion
         #region 从火车网上获取信息操作
@@ -234,18 +234,18 @@ namespace CN.RALLANIX.DB
         {
             FileControl fcontrol=new FileControl();
             
-            string outerfile,strCheci;
+            string page,url;
             int getHtmlTimes=0;
-            strCheci="http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi="+checi;
-            outerfile = gr.GetRemoteHtmlCode_WebRequest(strCheci, "get","", "gb2312");
-            while(outerfile.IndexOf("系统错误，无法显示你所需要的数据")>=0 && getHtmlTimes<10)
+            url="http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi="+checi;
+            page = gr.GetRemoteHtmlCode_WebRequest(url, "get","", "gb2312");
+            while(page.IndexOf("系统错误，无法显示你所需要的数据")>=0 && getHtmlTimes<10)
             {
                 System.Threading.Thread.Sleep(1000);
-                outerfile = gr.GetRemoteHtmlCode_WebRequest(strCheci, "get","", "gb2312");
+                page = gr.GetRemoteHtmlCode_WebRequest(url, "get","", "gb2312");
                 getHtmlTimes++;
             }
             
-            readFromTrainOrg(outerfile ,strCheci);
+            readFromTrainOrg(page ,url);
         }
         #endregion
         #region 分析从火车网抓下来的数据
@@ -256,16 +256,16 @@ namespace CN.RALLANIX.DB
         public void readFromTrainOrg(string traininfo,string filename)
         {
             string train,starttime,endtime,traintype,proctime,gofrom,toarea,riqi="";
-            string strCheciTemp="";
+            string lineID="";
             int kilo=0;
-            string oldgotime="";
+            string firstGoTime="";
            FileControl fcontrol=new FileControl();
            string text=gr.ReplaceEnterSpace(traininfo);
            try
            {
               
-               strCheciTemp=StringUtil.GetContent(text, "车次<spanclass=redb>", "</span>的详细信息如下", 2);
-               if(strCheciTemp.Length==0 || strCheciTemp.Length>15)
+               lineID=StringUtil.GetContent(text, "车次<spanclass=redb>", "</span>的详细信息如下", 2);
+               if(lineID.Length==0 || lineID.Length>15)
                {
                    EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误文件名" + filename, EventLogType.Error);
                    return;
@@ -281,46 +281,46 @@ namespace CN.RALLANIX.DB
            }
            catch(Exception e1)
            {
-               EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误车次"+strCheciTemp, EventLogType.Warning);
+               EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误车次"+lineID, EventLogType.Warning);
                return ;
            }
-                string strTempss=StringUtil.GetContent(gr.ReplaceEnter(traininfo),"</table><br> <table border=0 bgcolor=#0033cc cellspacing=1 cellpadding=0 width=560 align=center>","</table><br> <div align=center>订房",2);
-            string [] arry=System.Text.RegularExpressions.Regex.Split(strTempss,"</tr>",RegexOptions.IgnoreCase);
-            TrainInfo tt=new TrainInfo(0,0,0,0,kilo,strCheciTemp,traintype,starttime,endtime,proctime,gofrom,toarea,2);
+                string stopTable=StringUtil.GetContent(gr.ReplaceEnter(traininfo),"</table><br> <table border=0 bgcolor=#0033cc cellspacing=1 cellpadding=0 width=560 align=center>","</table><br> <div align=center>订房",2);
+            string [] rows=System.Text.RegularExpressions.Regex.Split(stopTable,"</tr>",RegexOptions.IgnoreCase);
+            TrainInfo tt=new TrainInfo(0,0,0,0,kilo,lineID,traintype,starttime,endtime,proctime,gofrom,toarea,2);
             tt.DanTrainInfo_Insert();
-            for(int i=1;i<arry.Length; i++)
+            for(int i=1;i<rows.Length; i++)
             {
-                if(arry[i]!="")
+                if(rows[i]!="")
                 {
-                    string[] strtemps=System.Text.RegularExpressions.Regex.Split(arry[i],"</td>",RegexOptions.IgnoreCase);
-                    string seqabs,comearea,goarea,comegotime,crosstime;
-                    int seq;
-                    seq=Convert.ToInt32(getRightContent(strtemps[1],"",">"));
-                        seqabs=getRightContent(strtemps[2],"</a>",">");
-                    comearea=getRightContent(strtemps[3],"",">");
-                    goarea=getRightContent(strtemps[4],"",">");
-                    comegotime=getRightContent(strtemps[5],"",">");
-                    crosstime=getRightContent(strtemps[6],"",">");
-                    if(goarea=="终点站")
-                        goarea=comearea;
-                    if(comearea=="始发站")
-                        comearea=goarea;
-                    if(seq==1)
+                    string[] cells=System.Text.RegularExpressions.Regex.Split(rows[i],"</td>",RegexOptions.IgnoreCase);
+                    string zhanName,comeTime,goTime,runTime,stopKilo;
+                    int seqNumber;
+                    seqNumber=Convert.ToInt32(getRightContent(cells[1],"",">"));
+                        zhanName=getRightContent(cells[2],"</a>",">");
+                    comeTime=getRightContent(cells[3],"",">");
+                    goTime=getRightContent(cells[4],"",">");
+                    runTime=getRightContent(cells[5],"",">");
+                    stopKilo=getRightContent(cells[6],"",">");
+                    if(goTime=="终点站")
+                        goTime=comeTime;
+                    if(comeTime=="始发站")
+                        comeTime=goTime;
+                    if(seqNumber==1)
                     {
                         riqi="";
-                        oldgotime =goarea;
-                        comegotime=comegotime.Replace("分","");
+                        firstGoTime =goTime;
+                        runTime=runTime.Replace("分","");
 
                     }
                     else
                     {
-                        proctime=jisuanRiqi(oldgotime,goarea,getHourMinute(comegotime),out riqi);
+                        proctime=jisuanRiqi(firstGoTime,goTime,getHourMinute(runTime),out riqi);
                     }
-                    tt.LineInfo_Insert(strCheciTemp,seqabs,Convert.ToInt32(seq),comearea,goarea,comegotime,Convert.ToInt32(crosstime),riqi,0,0,0,0);
-                     doZhan(seqabs);
+                    tt.LineInfo_Insert(lineID,zhanName,Convert.ToInt32(seqNumber),comeTime,goTime,runTime,Convert.ToInt32(stopKilo),riqi,0,0,0,0);
+                     doZhan(zhanName);
                 }
             }
-            doCheci(strCheciTemp);
+            doCheci(lineID);
         }
         private static string CheciFileName(string lineid)
         {
@@ -447,8 +447,8 @@ namespace CN.RALLANIX.DB
             string hh="00";
             string mm="00";
                
-               string[]  temp=Regex.Split(proctime,"小时");
-               if(temp.Length==1)
+               string[]  parts=Regex.Split(proctime,"小时");
+               if(parts.Length==1)
             {
                 if(proctime.IndexOf("小时")>0)
                  hh=proctime.Replace("小时","");
@@ -457,8 +457,8 @@ namespace CN.RALLANIX.DB
             }
             else
             {
-                hh=temp[0];
-                mm=temp[1].Replace("分","");
+                hh=parts[0];
+                mm=parts[1].Replace("分","");
             }
             return hh.PadLeft(2,'0')+":"+mm.PadLeft(2,'0');
         }
@@ -470,10 +470,10 @@ namespace CN.RALLANIX.DB
         /// </summary>
         /// <param name="riiq"></param>
         /// <returns></returns>
-        private string ReplaceRiqi(string riiq)
+        private string ReplaceRiqi(string dayText)
         {
              string riqi="";
-                switch(riiq)
+                switch(dayText)
                 {
                     case "当天":
                         riqi="";
@@ -497,33 +497,33 @@ namespace CN.RALLANIX.DB
             return riqi;
         }
         #endregion
-        private string[] aryTrainInfo(string[] temp,string paiChu)
+        private string[] aryTrainInfo(string[] cells,string paiChu)
         {
             
 			int i=0;
             ArrayList newary = new ArrayList();
-            string strAry="元谋,广元,广元东,广元南,元坝,东元庆,礼元,元宝山,元氏,三元坝,元田坝,大元,元山子";
-            for(int k=0;k<temp.Length; k++)
+            string yuanStations="元谋,广元,广元东,广元南,元坝,东元庆,礼元,元宝山,元氏,三元坝,元田坝,大元,元山子";
+            for(int k=0;k<cells.Length; k++)
             {
-                if(temp[k].IndexOf("-元")>=0)
-                    temp[k]=temp[k].Replace("-元","0");
+                if(cells[k].IndexOf("-元")>=0)
+                    cells[k]=cells[k].Replace("-元","0");
                 if(paiChu.Length>0)
                 {
-                    if(strAry.IndexOf(temp[k].Trim())>=0)
+                    if(yuanStations.IndexOf(cells[k].Trim())>=0)
                     {
-                        newary.Add(temp[k].Trim()); 
+                        newary.Add(cells[k].Trim()); 
                         i++;
                         continue;
                     }
-                    if(temp[k].Trim().EndsWith(paiChu) || temp[k].StartsWith("求购") || temp[k].StartsWith("转让")|| temp[k].StartsWith("机票") || temp[k].StartsWith("2－7折预定"))
+                    if(cells[k].Trim().EndsWith(paiChu) || cells[k].StartsWith("求购") || cells[k].StartsWith("转让")|| cells[k].StartsWith("机票") || cells[k].StartsWith("2－7折预定"))
                         continue;
                 }
                 else
                 {
-                     if(temp[k].StartsWith("求购") ||  temp[k].StartsWith("转让")|| temp[k].StartsWith("机票")|| temp[k].StartsWith("2－7折预定"))
+                     if(cells[k].StartsWith("求购") ||  cells[k].StartsWith("转让")|| cells[k].StartsWith("机票")|| cells[k].StartsWith("2－7折预定"))
                         continue;
                 }
-                      newary.Add(temp[k].Trim()); 
+                      newary.Add(cells[k].Trim()); 
                         i++;
                     
             }
@@ -568,9 +568,9 @@ namespace CN.RALLANIX.DB
         }
 		private void readLineID(string lineid,string oldfilename)
 		{
-			string strCheci=oldfilename.Replace(".htm","").Replace("-","/");
+			string checi=oldfilename.Replace(".htm","").Replace("-","/");
 			FileControl fileC=new FileControl();
-			fileC.ReWriteReadinnerText("huochedata/tielu/renamelist.txt","http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi="+strCheci);
+			fileC.ReWriteReadinnerText("huochedata/tielu/renamelist.txt","http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi="+checi);
 		}
 		
 		#endregion
@@ -592,15 +592,15 @@ namespace CN.RALLANIX.DB
         public bool doZhan(string strZhanName)
         {
             bool blnResult=false;
-            string strLineid,strTemp1="";
+            string fileName,page="";
             FileControl fc=new FileControl();
-            string strTemp=fc.ReaderFileData("../moban/mzhan.htm");
+            string template=fc.ReaderFileData("../moban/mzhan.htm");
             TrainInfo tt=new TrainInfo();
             System.Data.DataView dvArea= tt.getZhan(strZhanName );
             for(int m=0;m<dvArea.Count;m++)
             {
                 System.Data.DataView dView=tt.getZhanInfo(dvArea[m]["id"].ToString());
-                strTemp1=strTemp.Replace("#area#",dvArea[m]["area_name"].ToString());
+                page=template.Replace("#area#",dvArea[m]["area_name"].ToString());
                 StringBuilder strContent=new StringBuilder("<table border='0' bgcolor='#0033cc' cellspacing='1' cellpadding='0' width='98%' align='center'>");
                 strContent.Append("<tr bgcolor='#f1f1f1'> ");
                 strContent.Append("<th align='center' height='21'>车次</td>");
@@ -614,9 +614,9 @@ namespace CN.RALLANIX.DB
                 strContent.Append("<th align='center' height='21'>到达时间</td></tr>");
                 for(int k=0;k<dView.Count;k++)
                 {
-                     strLineid=CheciFileName(dView[k]["lineid"].ToString());
+                     fileName=CheciFileName(dView[k]["lineid"].ToString());
                     strContent.Append("<tr bgcolor='#ffffff' onMouseOver=\" this.bgColor='#eeeeee';\" onMouseOut=\"this.bgColor='#ffffff';\">");
-                strContent.Append("<td align='center' height='21'>"+"<a href=../checi/"+strLineid +".html>"+dView[k]["lineid"]+"</a></td>");
+                strContent.Append("<td align='center' height='21'>"+"<a href=../checi/"+fileName +".html>"+dView[k]["lineid"]+"</a></td>");
                 strContent.Append("<td align='center' height='21'>"+dView[k]["traintype"]+"</td>");
                 strContent.Append("<td align='center' height='21'>"+"<a href=../zhan/"+tt.getZhanID(dView[k]["shifa"].ToString() )+".html>"+dView[k]["shifa"]+"</td>");
                 strContent.Append("<td align='center' height='21'>"+dView[k]["shifatime"]+"</td>");
@@ -628,8 +628,8 @@ namespace CN.RALLANIX.DB
                strContent.Append("</tr>");
                 }
                 strContent.Append("</table>");
-                strTemp1=strTemp1.Replace("#content#",strContent.ToString());
-                fc.WriteFileText("../zhan/"+dvArea[m]["id"].ToString()+".html",strTemp1);
+                page=page.Replace("#content#",strContent.ToString());
+                fc.WriteFileText("../zhan/"+dvArea[m]["id"].ToString()+".html",page);
                 blnResult=true;
             }
             return blnResult;
@@ -642,9 +642,9 @@ namespace CN.RALLANIX.DB
         public bool doCheci(string strLineid)
         {
             bool blnResult=false; 
-            string strLineid1,strTemp1="";
+            string fileName,page="";
             FileControl fc=new FileControl();
-            string strTemp=fc.ReaderFileData("../moban/mcheci.htm");
+            string template=fc.ReaderFileData("../moban/mcheci.htm");
             TrainInfo tt=new TrainInfo();
             System.Data.DataView   dvTrainInfo= tt.getCheciSub(strLineid);
             for(int m=0;m<dvTrainInfo.Count;m++)
@@ -668,11 +668,11 @@ namespace CN.RALLANIX.DB
                  strContentsub.Append("<td align='center' bgcolor='#e2e2e2'>全程距离</td>");
                  strContentsub.Append("<td align='center' >"+dvTrainInfo[m]["prockilo"].ToString() +"公里</td>");
                 strContentsub.Append("</tr></table>");
-                strTemp1=strTemp.Replace("#area#",dvTrainInfo [m]["shifa"].ToString());
-                strTemp1=strTemp1.Replace("#area1#",dvTrainInfo[m]["zhongdian"].ToString());
-                strTemp1=strTemp1.Replace("#checi#",dvTrainInfo[m]["lineid"].ToString());
-                strTemp1=strTemp1.Replace("#contentsub#",strContentsub.ToString());
-                strLineid1=CheciFileName(dvTrainInfo[m]["lineid"].ToString());
+                page=template.Replace("#area#",dvTrainInfo [m]["shifa"].ToString());
+                page=page.Replace("#area1#",dvTrainInfo[m]["zhongdian"].ToString());
+                page=page.Replace("#checi#",dvTrainInfo[m]["lineid"].ToString());
+                page=page.Replace("#contentsub#",strContentsub.ToString());
+                fileName=CheciFileName(dvTrainInfo[m]["lineid"].ToString());
                 System.Data.DataView dView=tt.getCheciDetail(dvTrainInfo[m] ["lineid"].ToString());
                 StringBuilder strContent=new StringBuilder("<table border='0' bgcolor='#0033cc' cellspacing='1' cellpadding='0' width='98%' align='center'>");
                 strContent.Append("<tr bgcolor='#f1f1f1'> ");
@@ -698,8 +698,8 @@ namespace CN.RALLANIX.DB
                 strContent.Append("<h1>");
                 strContent.Append("<a href='../queryzhan.aspx?zhongdian="+HttpContext.Current.Server.UrlEncode(dvTrainInfo[m]["zhongdian"].ToString()) +"&chufa="+HttpContext.Current.Server.UrlEncode(dvTrainInfo[m]["shifa"].ToString ())+"&qyerytype=queryzhanzhan'>查看更多<span class='redb'>"+dvTrainInfo[m]["shifa"].ToString()+"</span>至<span class='redb'>"+dvTrainInfo[m]["zhongdian"].ToString ()+"</span>火车时刻表</a>");
                 strContent.Append("</h1>"); 
-               strTemp1=strTemp1.Replace("#content#",strContent.ToString());
-                fc.WriteFileText("../checi/"+strLineid1+".html",strTemp1);
+               page=page.Replace("#content#",strContent.ToString());
+                fc.WriteFileText("../checi/"+fileName+".html",page);
                 blnResult=true;
             }
             return blnResult;
@@ -711,9 +711,9 @@ namespace CN.RALLANIX.DB
         public bool doCheciAll()
         {
             bool bln=false;
-             string strLineid,strTemp1;
+             string fileName,page;
             FileControl fc=new FileControl();
-            strTemp1=fc.ReaderFileData("../moban/mallcheci.htm");
+            page=fc.ReaderFileData("../moban/mallcheci.htm");
             TrainInfo tt=new TrainInfo();
             DataView dvTrain=tt.getDTrainType  ();
            StringBuilder strContent=new StringBuilder("<table border='0'  cellspacing='1' cellpadding='0' width='96%' align='center'>");
@@ -725,14 +725,14 @@ namespace CN.RALLANIX.DB
                  strContent.Append("<span class=redb>"+dvTrain[j]["traintype"]+":</span>");
             for(int m=0;m<dView.Count;m++)
             {
-                 strLineid=CheciFileName(dView[m]["lineid"].ToString());
-                strContent.Append("&nbsp;&nbsp;<a href=../checi/"+strLineid+".html >"+dView[m]["lineid"]+"</a>");
+                 fileName=CheciFileName(dView[m]["lineid"].ToString());
+                strContent.Append("&nbsp;&nbsp;<a href=../checi/"+fileName+".html >"+dView[m]["lineid"]+"</a>");
         }
                   strContent.Append("<hr size=1>");
             }
                     strContent.Append("</td></tr></table>");
-                strTemp1=strTemp1.Replace("#content#",strContent.ToString());
-                fc.WriteFileText("../checi/checi.htm",strTemp1);
+                page=page.Replace("#content#",strContent.ToString());
+                fc.WriteFileText("../checi/checi.htm",page);
                 bln=true;
            
             return bln;

@@ -16,7 +16,7 @@ namespace COM.CYVEVEX.DB
     /// </summary>
     public class WriteTrainData : DataAccess
     {
-        public delegate void FXInfo(string temp, string temp1);
+        public delegate void FXInfo(string text, string filename);
 
         private AreaTrain area = new AreaTrain();
         private GetRemoteObj gr = new GetRemoteObj();
@@ -33,27 +33,27 @@ namespace COM.CYVEVEX.DB
         {
             if (!fileinfo.Exists)
                 return;
-            DirectoryInfo diseriry = fileinfo as DirectoryInfo;
-            if (diseriry == null)
+            DirectoryInfo dirInfo = fileinfo as DirectoryInfo;
+            if (dirInfo == null)
                 return;
             FileControl fc = new FileControl();
 
-            FileSystemInfo[] FInfo = diseriry.GetFileSystemInfos();
-            for (int i = 0; i < FInfo.Length; i++)
+            FileSystemInfo[] files = dirInfo.GetFileSystemInfos();
+            for (int i = 0; i < files.Length; i++)
             {
 
-                FileInfo fi1 = FInfo[i] as FileInfo;
-                if (fi1 != null)
+                FileInfo file = files[i] as FileInfo;
+                if (file != null)
                 {
-                    if (!fi1.Name.ToLower().Equals("index.htm"))
+                    if (!file.Name.ToLower().Equals("index.htm"))
                     {
-                        string temp = fc.ReaderFileData(fi1);
-                        fenxi(temp, fi1.Name);
+                        string text = fc.ReaderFileData(file);
+                        fenxi(text, file.Name);
                     }
                 }
                 else
                 {
-                    diguiFile(FInfo[i], fenxi);
+                    diguiFile(files[i], fenxi);
                 }
             }
         }
@@ -66,24 +66,24 @@ namespace COM.CYVEVEX.DB
         /// </summary>
         public void Areafenxi(string text,string filename)
         {
-            string temp, temp1, temp2;
-            string[] result, temp3;
-            temp3 = new string[] { "." };
-            temp1 = StringUtil.GetContent(text, "<title>", "省列车时刻表在线查询</title>", 2);
-            temp = StringUtil.GetContent(text, "点击车站名称进入查看经过该站的列车，车站名称按拼音顺序排列）</span>", "<strong>输入<font color=", 2);
+            string stations, provice, pinyin;
+            string[] names, separators;
+            separators = new string[] { "." };
+            provice = StringUtil.GetContent(text, "<title>", "省列车时刻表在线查询</title>", 2);
+            stations = StringUtil.GetContent(text, "点击车站名称进入查看经过该站的列车，车站名称按拼音顺序排列）</span>", "<strong>输入<font color=", 2);
 
             
-            temp = gr.RemoveHTML(temp);
-            temp = temp.Replace("&nbsp;", ".");
-            temp = temp.Replace("\r", ".");
-            temp = temp.Replace("\n", ".");
-            temp = temp.Replace("\t",".");
-            temp = gr.GetUnicode(temp, ".");
-            result = temp.Split(temp3,StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < result.Length; i++)
+            stations = gr.RemoveHTML(stations);
+            stations = stations.Replace("&nbsp;", ".");
+            stations = stations.Replace("\r", ".");
+            stations = stations.Replace("\n", ".");
+            stations = stations.Replace("\t",".");
+            stations = gr.GetUnicode(stations, ".");
+            names = stations.Split(separators,StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < names.Length; i++)
             {
-                temp2 = StringUtil.UtilIndexCode(result[i]);
-                area.Area_Insert(result[i], temp1, temp2);
+                pinyin = StringUtil.UtilIndexCode(names[i]);
+                area.Area_Insert(names[i], provice, pinyin);
             }
 
         }
@@ -97,41 +97,41 @@ namespace COM.CYVEVEX.DB
             text = gr.ReplaceEnterSpace(text);
             float S_yingzuo, S_yingwo, S_ruanzuo, S_ruanwo;
             int procKilo;
-            string riqi, strTime, zhongzhuan, lineID, traintype;
+            string trainType, shifaTime, zhongdaoTime, lineID, procTime;
             string from, to;
 
             lineID = StringUtil.GetContent(text, "<title>", "次-火车时刻表-火车网</title>", 2);
             procKilo = Convert.ToInt32(StringUtil.GetContent(text, "全程</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>全程运行", 2));
-            traintype = StringUtil.GetContent(text, "全程运行</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdwidth=18rowspan=4align=center><fontcolor=white>票价信息", 2);
-            string temp = StringUtil.GetContent(text, "硬座</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr><tr><tdalign=centerbgcolor=#CCCCCC>始发", 2);
+            procTime = StringUtil.GetContent(text, "全程运行</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdwidth=18rowspan=4align=center><fontcolor=white>票价信息", 2);
+            string fare = StringUtil.GetContent(text, "硬座</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr><tr><tdalign=centerbgcolor=#CCCCCC>始发", 2);
             // A fare shown as "暂无" is stored as 0. Any other non-numeric text throws.
-            if (temp.Equals("暂无"))
+            if (fare.Equals("暂无"))
                 S_yingzuo = 0;
             else
-                S_yingzuo = Convert.ToSingle(temp);
-            temp = StringUtil.GetContent(text, "硬卧中</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr><tr><tdalign=centerbgcolor=#CCCCCC>始发时刻", 2);
-            if (temp.Equals("暂无"))
+                S_yingzuo = Convert.ToSingle(fare);
+            fare = StringUtil.GetContent(text, "硬卧中</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr><tr><tdalign=centerbgcolor=#CCCCCC>始发时刻", 2);
+            if (fare.Equals("暂无"))
                 S_yingwo = 0;
             else
-                S_yingwo = Convert.ToSingle(temp);
-            temp = StringUtil.GetContent(text, "软座</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr><tr><tdalign=centerbgcolor=#CCCCCC>类型", 2);
-            if (temp.Equals("暂无"))
+                S_yingwo = Convert.ToSingle(fare);
+            fare = StringUtil.GetContent(text, "软座</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr><tr><tdalign=centerbgcolor=#CCCCCC>类型", 2);
+            if (fare.Equals("暂无"))
                 S_ruanzuo = 0;
             else
-                S_ruanzuo = Convert.ToSingle(temp);
-            temp = StringUtil.GetContent(text, "软卧</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr></table><br><tableborder=0bgcolor=#0033cccellspacing=1cellpadding=0width=500align=center><trbgcolor=#ffffff><tdalign=centerheight=18>车次", 2);
-            if (temp.Equals("暂无"))
+                S_ruanzuo = Convert.ToSingle(fare);
+            fare = StringUtil.GetContent(text, "软卧</td><tdalign=centerbgcolor=#FFFFFF>", "</td></tr></table><br><tableborder=0bgcolor=#0033cccellspacing=1cellpadding=0width=500align=center><trbgcolor=#ffffff><tdalign=centerheight=18>车次", 2);
+            if (fare.Equals("暂无"))
                 S_ruanwo = 0;
             else
-                S_ruanwo = Convert.ToSingle(temp);
+                S_ruanwo = Convert.ToSingle(fare);
 
             from = StringUtil.GetContent(text, "始发</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>终点", 2);
             to = StringUtil.GetContent(text, "终点</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>硬卧中", 2);
-            strTime = StringUtil.GetContent(text, "始发时刻</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>终到时刻", 2);
-            zhongzhuan = StringUtil.GetContent(text, "终到时刻</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>软座", 2);
-            riqi = StringUtil.GetContent(text, "类型</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC></td><tdalign=centerbgcolor=#FFFFFF></td><tdalign=centerbgcolor=#CCCCCC>软卧", 2);
+            shifaTime = StringUtil.GetContent(text, "始发时刻</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>终到时刻", 2);
+            zhongdaoTime = StringUtil.GetContent(text, "终到时刻</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC>软座", 2);
+            trainType = StringUtil.GetContent(text, "类型</td><tdalign=centerbgcolor=#FFFFFF>", "</td><tdalign=centerbgcolor=#CCCCCC></td><tdalign=centerbgcolor=#FFFFFF></td><tdalign=centerbgcolor=#CCCCCC>软卧", 2);
 
-            TrainInfo ti = new TrainInfo(S_yingzuo, S_yingwo, S_ruanzuo, S_ruanwo, procKilo, lineID, riqi, strTime, zhongzhuan, traintype, from, to);
+            TrainInfo ti = new TrainInfo(S_yingzuo, S_yingwo, S_ruanzuo, S_ruanwo, procKilo, lineID, trainType, shifaTime, zhongdaoTime, procTime, from, to);
             ti.TrainInfo_Insert();
         }
         #endregion
@@ -143,17 +143,17 @@ namespace COM.CYVEVEX.DB
 
         private void ipCheciFenxi(string text, string filename)
         {
-            string[] temp1;
+            string[] tokens;
             int procKilo;
-            string temp, temp2;
+            string totalTime, page;
             FileControl file;
             int i, i1;
-            string[] tempsplit;
-            string temp3;
-            TrainInfo ti, t_ti;
+            string[] stops;
+            string fileName;
+            TrainInfo ti, train;
             int j, j1;
-            string tempriqi, proctime;
-            string[] temp5 = new string[] { " " };
+            string riqi, proctime;
+            string[] separators = new string[] { " " };
             file = new FileControl();
             text = StringUtil.GetContent(text, "到达时间</th></tr></thead>", "请选择上面相应的省、市进入查询或： ", 2);
             text = StringUtil.NoHTML(text);
@@ -161,83 +161,83 @@ namespace COM.CYVEVEX.DB
             // The list page is flattened to space-separated tokens, with nine tokens per train. A
             // count that is not a multiple of nine is logged and the whole file is skipped,
             // because the grouping would drift.
-            temp1 = text.Split(temp5, StringSplitOptions.RemoveEmptyEntries);
-            if (temp1.Length <= 0 || (temp1.Length % 9) != 0)
+            tokens = text.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+            if (tokens.Length <= 0 || (tokens.Length % 9) != 0)
             {
                 EventLogFactory.WriteEntry("ipCheciFenxi", "错误内部文件名" + filename, EventLogType.FailureAudit);
                 return;
             }
-            for (i = 0; i < temp1.Length / 9; i++)
+            for (i = 0; i < tokens.Length / 9; i++)
             {
                 i1 = i * 9;
                 ti = new TrainInfo();
                 // A train's own timetable file is read only when blnTrainLine returns false for
                 // its number.
-                if (!ti.blnTrainLine(temp1[i1].ToString()))
+                if (!ti.blnTrainLine(tokens[i1].ToString()))
                 {
                     // In file names "/" becomes "-", so a train number such as "K1/K2" is read
                     // from "K1-K2.htm". A missing or unreadable file skips just that train.
-                    temp3 = temp1[i1].Replace("/", "-");
+                    fileName = tokens[i1].Replace("/", "-");
                     try
                     {
-                        temp2 = file.ReaderFileData(@"huochedata\checi\" + temp3 + ".htm");
+                        page = file.ReaderFileData(@"huochedata\checi\" + fileName + ".htm");
                     }
                     catch
                     {
                         continue;
                     }
-                    temp2 = gr.ReplaceEnterSpace(temp2);
-                    tempsplit = ipLineInfo(temp2);
+                    page = gr.ReplaceEnterSpace(page);
+                    stops = ipLineInfo(page);
                     // Stop rows have six tokens each. A count that is not a multiple of six means
                     // the table did not parse, and the train is logged and skipped.
-                    if (tempsplit.Length <= 0 || (tempsplit.Length % 6) != 0)
+                    if (stops.Length <= 0 || (stops.Length % 6) != 0)
                     {
-                        EventLogFactory.WriteEntry("ipCheciFenxi", "错误内部文件名" + temp3, EventLogType.FailureAudit);
+                        EventLogFactory.WriteEntry("ipCheciFenxi", "错误内部文件名" + fileName, EventLogType.FailureAudit);
                         continue;
                     }
                     procKilo = 0;
                     // The duration is taken before "-" is rewritten to "0". The distance is read
                     // after, so a "-" distance parses as a number instead of throwing.
-                    temp = StringUtil.GetContent(temp2, "全程耗时：", "</td>\t<td>全程距离", 2);
-                    temp2 = temp2.Replace("-", "0");
-                    procKilo = Convert.ToInt32(StringUtil.GetContent(temp2, "<td>全程距离：", "公里</td>", 2));
+                    totalTime = StringUtil.GetContent(page, "全程耗时：", "</td>\t<td>全程距离", 2);
+                    page = page.Replace("-", "0");
+                    procKilo = Convert.ToInt32(StringUtil.GetContent(page, "<td>全程距离：", "公里</td>", 2));
                     //查询次的基本数据
-                    t_ti = new TrainInfo(0, 0, 0, 0, procKilo, temp1[i1], temp1[i1 + 1], temp1[i1 + 3], temp1[i1 + 8], temp, temp1[i1 + 2], temp1[i1+7],2);
-                    if (!t_ti.blnTrainLine())
+                    train = new TrainInfo(0, 0, 0, 0, procKilo, tokens[i1], tokens[i1 + 1], tokens[i1 + 3], tokens[i1 + 8], totalTime, tokens[i1 + 2], tokens[i1+7],2);
+                    if (!train.blnTrainLine())
                     {
-                        for (j = 0; j < tempsplit.Length / 6; j++)
+                        for (j = 0; j < stops.Length / 6; j++)
                         {
                             j1 = j * 6;
                             // The first stop has no arrival time and the last stop has no
                             // departure time. Their empty slots are filled from the neighbouring
                             // time, so both rows pass the five-character check below. Repeating
                             // this on each pass leaves the same values.
-                            tempsplit[2] = tempsplit[3];
-                            tempsplit[tempsplit.Length - 3] = tempsplit[tempsplit.Length - 4];
+                            stops[2] = stops[3];
+                            stops[stops.Length - 3] = stops[stops.Length - 4];
 
                             // A row is stored only when the first departure and this row's two
                             // time fields are all five characters ("HH:mm"). Rows with placeholder
                             // text are dropped.
-                            if ((tempsplit[3].Length == 5) & (tempsplit[j1 + 2].Length) == 5 & (tempsplit[j1 + 4].Length) == 5)
+                            if ((stops[3].Length == 5) & (stops[j1 + 2].Length) == 5 & (stops[j1 + 4].Length) == 5)
                             {
                                 // The first stop has zero elapsed time and no day label. Later
-                                // stops are measured from the first departure, tempsplit[3].
+                                // stops are measured from the first departure, stops[3].
                                 if (j == 0)
                                 {
                                     proctime = "0";
-                                    tempriqi = "";
+                                    riqi = "";
                                 }
                                 else
                                 {
-                                    proctime = jisuanRiqi(tempsplit[3], tempsplit[j1 + 2], tempsplit[j1 + 4], out tempriqi);
+                                    proctime = jisuanRiqi(stops[3], stops[j1 + 2], stops[j1 + 4], out riqi);
                                 }
-                                t_ti.LineInfo_Insert(temp1[i1], tempsplit[j1 + 1], Convert.ToInt32(tempsplit[j1]), tempsplit[j1 + 2], tempsplit[j1 + 3], proctime, Convert.ToInt32(tempsplit[j1 + 5]), tempriqi, 0, 0, 0, 0);
+                                train.LineInfo_Insert(tokens[i1], stops[j1 + 1], Convert.ToInt32(stops[j1]), stops[j1 + 2], stops[j1 + 3], proctime, Convert.ToInt32(stops[j1 + 5]), riqi, 0, 0, 0, 0);
 
                             }
                         }
 
                         // The train record is inserted after all its stop rows.
-                        t_ti.TrainInfo_Insert();
+                        train.TrainInfo_Insert();
                     }
                 }
             }
@@ -256,10 +256,10 @@ namespace COM.CYVEVEX.DB
             text = StringUtil.NoHTML(text);
             text = text.Replace("-", "0");
             text = text.Replace("\t", " ");
-            string[] temp1;
-            string[] temp = new string[] { " " };
-            temp1 = text.Split(temp, StringSplitOptions.RemoveEmptyEntries);
-            return temp1;
+            string[] cells;
+            string[] separators = new string[] { " " };
+            cells = text.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+            return cells;
         }
         #endregion
         #region 处理文件
@@ -270,8 +270,8 @@ namespace COM.CYVEVEX.DB
         public void dealInfo(string path)
         {
             FileControl file = new FileControl();
-            FileSystemInfo dirInof = file.checkValidSessionPath(path);
-            diguiFileCheCi(dirInof, new FXInfo(Areafenxi));
+            FileSystemInfo dirInfo = file.checkValidSessionPath(path);
+            diguiFileCheCi(dirInfo, new FXInfo(Areafenxi));
         }
         #endregion
 
@@ -286,8 +286,8 @@ namespace COM.CYVEVEX.DB
             ExecuteSql("delete t_lineinfo");
             ExecuteSql("delete t_traininfo");
             FileControl file = new FileControl();
-            FileSystemInfo dirInof = file.checkValidSessionPath(path);
-            diguiFile(dirInof, new FXInfo(ipCheciFenxi));
+            FileSystemInfo dirInfo = file.checkValidSessionPath(path);
+            diguiFile(dirInfo, new FXInfo(ipCheciFenxi));
         }
         #endregion
 
@@ -295,8 +295,8 @@ namespace COM.CYVEVEX.DB
         public void fenxiTieLuFile(string path)
         {
             FileControl file = new FileControl();
-            FileSystemInfo dirInof = file.checkValidSessionPath(path);
-            diguiFile(dirInof, new FXInfo(readFromTrainOrg));
+            FileSystemInfo dirInfo = file.checkValidSessionPath(path);
+            diguiFile(dirInfo, new FXInfo(readFromTrainOrg));
         }
 
         #region 列车编辑
@@ -304,25 +304,25 @@ namespace COM.CYVEVEX.DB
         public void UpdateTrainInfo(string checi)
         {
             FileControl fc = new FileControl();
-            string bb, cc;
+            string page, url;
             int n = 0;
             // The train number goes into the query string as given. The page is requested again,
             // a second apart, while it contains the site's error text, at most ten more times;
             // n counts the extra requests. A page still in error is then logged by readFromTrainOrg.
-            cc = "http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + checi;
-            bb = gr.GetRemoteHtmlCode_WebRequest(cc, "get", "", "gb2312");
-            while (bb.IndexOf("系统错误，无法显示你所需要的数据") >= 0 && n < 10)
+            url = "http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + checi;
+            page = gr.GetRemoteHtmlCode_WebRequest(url, "get", "", "gb2312");
+            while (page.IndexOf("系统错误，无法显示你所需要的数据") >= 0 && n < 10)
             {
                 System.Threading.Thread.Sleep(1000);
-                bb = gr.GetRemoteHtmlCode_WebRequest(cc, "get", "", "gb2312");
+                page = gr.GetRemoteHtmlCode_WebRequest(url, "get", "", "gb2312");
                 n++;
             }
-            readFromTrainOrg(bb, cc);
+            readFromTrainOrg(page, url);
         }
         public void readFromTrainOrg(string traininfo, string filename)
         {
             string strTime, from, to, shifazhan, daodazhan, traintype, riqi, lineID = "";
-            string fromzhan = "";
+            string firstGoTime = "";
             FileControl fc = new FileControl();
             int procKilo;
             string trainOrg = gr.ReplaceEnterSpace(traininfo);
@@ -349,61 +349,61 @@ namespace COM.CYVEVEX.DB
                 EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误车次" + lineID, EventLogType.Warning);
                 return;
             }
-            string info = "</table><br> <table border=0 bgcolor=#0033cc cellspacing=1 cellpadding=0 width=560 align=center>";
-            string info1 = "</table><br> <div align=center>订房";
+            string tableStart = "</table><br> <table border=0 bgcolor=#0033cc cellspacing=1 cellpadding=0 width=560 align=center>";
+            string tableEnd = "</table><br> <div align=center>订房";
             // The stop table is cut from the raw text with only line breaks removed, since the
             // markers here keep their spaces. Unlike the header, the table is not searched in the
             // fully compacted text.
-            string Healthy = StringUtil.GetContent(gr.ReplaceEnter(traininfo), info, info1, 2);
-            string[] temp = Regex.Split(Healthy, "</tr>", RegexOptions.IgnoreCase);
+            string stopTable = StringUtil.GetContent(gr.ReplaceEnter(traininfo), tableStart, tableEnd, 2);
+            string[] rows = Regex.Split(stopTable, "</tr>", RegexOptions.IgnoreCase);
             TrainInfo ti = new TrainInfo(0, 0, 0, 0, procKilo, lineID, traintype, from, to, strTime, shifazhan, daodazhan, 2);
             ti.DanTrainInfo_Insert();
             // Index 0 is the header row, so stop rows start at 1. Empty pieces after the last
             // "</tr>" are skipped.
-            for (int i = 1; i < temp.Length; i++)
+            for (int i = 1; i < rows.Length; i++)
             {
-                if (temp[i] != "")
+                if (rows[i] != "")
                 {
-                    string[] liecheinfo = Regex.Split(temp[i], "</td>", RegexOptions.IgnoreCase);
-                    string shifa, zhongdian, comeTime, goTime;
+                    string[] cells = Regex.Split(rows[i], "</td>", RegexOptions.IgnoreCase);
+                    string comeTime, zhanName, goTime, runTime;
                     // getRightContent keeps only the text after the last ">" of each cell, which
                     // is the visible value. Column 2 first has "</a>" removed so the station name
                     // is not lost after the link tag.
-                    int procTimeDay = Convert.ToInt32(getRightContent(liecheinfo[1], "", ">"));
-                    zhongdian = getRightContent(liecheinfo[2], "</a>", ">");
-                    shifa = getRightContent(liecheinfo[3], "", ">");
-                    comeTime = getRightContent(liecheinfo[4], "", ">");
-                    goTime = getRightContent(liecheinfo[5], "", ">");
-                    int procKilo1 = Convert.ToInt32(getRightContent(liecheinfo[6], "", ">"));
-                    // The terminus shows a label instead of an arrival time, and the origin shows
-                    // a label instead of a departure time. Each takes the time from the other
+                    int seqNumber = Convert.ToInt32(getRightContent(cells[1], "", ">"));
+                    zhanName = getRightContent(cells[2], "</a>", ">");
+                    comeTime = getRightContent(cells[3], "", ">");
+                    goTime = getRightContent(cells[4], "", ">");
+                    runTime = getRightContent(cells[5], "", ">");
+                    int stopKilo = Convert.ToInt32(getRightContent(cells[6], "", ">"));
+                    // The terminus shows a label instead of a departure time, and the origin shows
+                    // a label instead of an arrival time. Each takes the time from the other
                     // column, so both columns hold a time.
-                    if (comeTime == "终点站")
+                    if (goTime == "终点站")
                     {
-                        comeTime = shifa;
+                        goTime = comeTime;
                     }
-                    if (shifa == "始发站")
+                    if (comeTime == "始发站")
                     {
-                        shifa = comeTime;
+                        comeTime = goTime;
 
                     }
-                    // Stop number 1 records the reference departure in fromzhan. Each later stop
-                    // gets its day label from that start plus the elapsed time in its goTime
+                    // Stop number 1 records the reference departure in firstGoTime. Each later stop
+                    // gets its day label from that start plus the elapsed time in its runTime
                     // column, converted by getHourMinute. The rows must therefore arrive in stop
                     // order.
-                    if (procTimeDay == 1)
+                    if (seqNumber == 1)
                     {
                         riqi = "";
-                        fromzhan = comeTime;
+                        firstGoTime = goTime;
                     }
                     else
                     {
-                        jisuanRiqi(fromzhan, comeTime, getHourMinute(goTime), out riqi);
+                        jisuanRiqi(firstGoTime, goTime, getHourMinute(runTime), out riqi);
                     }
-                    ti.LineInfo_Insert(lineID, zhongdian, procTimeDay, shifa, comeTime, goTime, procKilo1, riqi, 0, 0, 0, 0);
+                    ti.LineInfo_Insert(lineID, zhanName, seqNumber, comeTime, goTime, runTime, stopKilo, riqi, 0, 0, 0, 0);
                     // Each stop's station page is regenerated as it is stored, and the train page
                     // is built once after the last stop.
-                    doZhan(zhongdian);
+                    doZhan(zhanName);
                 }
             }
             doCheci(lineID);
@@ -443,12 +443,12 @@ namespace COM.CYVEVEX.DB
                 // day label in the last row. The train's four fares come from the last row's fare
                 // columns with "元" removed.
                 procTime = jisuanProcTime(ReplaceRiqi(info[info.Length - 8]), zhongdaoTime, shifaTime);
-                TrainInfo ti_2 = new TrainInfo(Convert.ToSingle(info[info.Length - 4].Replace("元", "")),
+                TrainInfo ti = new TrainInfo(Convert.ToSingle(info[info.Length - 4].Replace("元", "")),
                     Convert.ToSingle(info[info.Length - 3].Replace("元", "")),
                     Convert.ToSingle(info[info.Length - 2].Replace("元", "")),
                     Convert.ToSingle(info[info.Length - 1].Replace("元", "")), procKilo, lineID, trainType,
                     shifaTime, zhongdaoTime, procTime, info[1], info[info.Length - 9], 2);
-                ti_2.TrainInfo_Insert();
+                ti.TrainInfo_Insert();
 
                 for (int i = 0; i < info.Length / 10; i++)
                 {
@@ -464,7 +464,7 @@ namespace COM.CYVEVEX.DB
                         // departure. Rows marked "-" or 始发站 get "0".
                         proctime = jisuanProcTime(riqi, info[i1 + 3], info[4]);
                     }
-                    ti_2.LineInfo_Insert(lineID, info[i1 + 1], Convert.ToInt32(info[i1]), info[i1 + 3], info[i1 + 4], proctime, Convert.ToInt32(info[i1 + 5].Replace("公里", "")), riqi, Convert.ToSingle(info[i1 + 6].Replace("元", "")), Convert.ToSingle(info[i1 + 7].Replace("元", "")), Convert.ToSingle(info[i1 + 8].Replace("元", "")), Convert.ToSingle(info[i1 + 9].Replace("元", "")));
+                    ti.LineInfo_Insert(lineID, info[i1 + 1], Convert.ToInt32(info[i1]), info[i1 + 3], info[i1 + 4], proctime, Convert.ToInt32(info[i1 + 5].Replace("公里", "")), riqi, Convert.ToSingle(info[i1 + 6].Replace("元", "")), Convert.ToSingle(info[i1 + 7].Replace("元", "")), Convert.ToSingle(info[i1 + 8].Replace("元", "")), Convert.ToSingle(info[i1 + 9].Replace("元", "")));
               
                 }
             }
@@ -504,28 +504,28 @@ namespace COM.CYVEVEX.DB
             TimeSpan ts1 = new TimeSpan(Convert.ToInt32(comeTime.Substring(0, 2)), Convert.ToInt32(comeTime.Substring(3, 2)), 0);
 
             TimeSpan ts2 = new TimeSpan(Convert.ToInt32(procTime.Substring(0, 2)), Convert.ToInt32(procTime.Substring(3, 2)), 0);
-            double day = StringUtil.ReturnTimeAdd(ts1, ts2);
+            double hours = StringUtil.ReturnTimeAdd(ts1, ts2);
 
             // The thresholds read the summed value as hours. For example, a start at 20:00 plus an
             // elapsed 30:00 gives 50, which falls in 48-72, so the label is 第3日. Any value of 120
             // or more is capped at 第6日.
-            if (day < 24)
+            if (hours < 24)
             {
                 riqi = "";
             }
-            else if (day >= 24 & day < 48)
+            else if (hours >= 24 & hours < 48)
             {
                 riqi = "次日";
             }
-            else if (day >= 48 & day < 72)
+            else if (hours >= 48 & hours < 72)
             {
                 riqi = "第3日";
             }
-            else if (day >= 72 & day < 96)
+            else if (hours >= 72 & hours < 96)
             {
                 riqi = "第4日";
             }
-            else if (day >= 96 & day < 120)
+            else if (hours >= 96 & hours < 120)
             {
                 riqi = "第5日";
             }
@@ -547,30 +547,30 @@ namespace COM.CYVEVEX.DB
         /// </summary>
         private string jisuanProcTime(string riqi, string comeTime, string goTime)
         {
-            string str11 = "2007-5-22 ";
-            string to = "2007-5-22 ";
+            string comeDate = "2007-5-22 ";
+            string goDate = "2007-5-22 ";
             switch (riqi)
             {
                 case "次日":
-                    to = "2007-5-23 ";
+                    goDate = "2007-5-23 ";
                     break;
                 case "第3日":
-                    to = "2007-5-24 ";
+                    goDate = "2007-5-24 ";
                     break;
                 case "第4日":
-                    to = "2007-5-25 ";
+                    goDate = "2007-5-25 ";
                     break;
                 case "第5日":
-                    to = "2007-5-26 ";
+                    goDate = "2007-5-26 ";
                     break;
                 case "第6日":
-                    to = "2007-5-27 ";
+                    goDate = "2007-5-27 ";
                     break;
                 default:
-                    to = "2007-5-22 ";
+                    goDate = "2007-5-22 ";
                     break;
             }
-            return StringUtil.DateDiff(Convert.ToDateTime(str11 + comeTime), Convert.ToDateTime(to + goTime));
+            return StringUtil.DateDiff(Convert.ToDateTime(comeDate + comeTime), Convert.ToDateTime(goDate + goTime));
         }
         /// <summary>
         /// Turns a text duration into "HH:mm". For example, "5小时30分" gives "05:30", "45分" gives
@@ -579,8 +579,8 @@ namespace COM.CYVEVEX.DB
         private string getHourMinute(string proctime)
         {
             string hour = "00", minute = "00";
-            string[] temp = Regex.Split(proctime, "小时");
-            if (temp.Length == 1)
+            string[] parts = Regex.Split(proctime, "小时");
+            if (parts.Length == 1)
             {
                 if (proctime.IndexOf("小时") > 0)
                 {
@@ -593,8 +593,8 @@ namespace COM.CYVEVEX.DB
             }
             else
             {
-                hour = temp[0];
-                minute = temp[1].Replace("分", "");
+                hour = parts[0];
+                minute = parts[1].Replace("分", "");
             }
             return hour.PadLeft(2, '0') + ":" + minute.PadLeft(2, '0');
         }
@@ -603,10 +603,10 @@ namespace COM.CYVEVEX.DB
         /// Maps the source's 第N天 wording to the 第N日 labels that jisuanProcTime understands. 当天 and
         /// any unrecognised text both become "", which means the same day.
         /// </summary>
-        private string ReplaceRiqi(string riiq)
+        private string ReplaceRiqi(string dayText)
         {
             string riqi = "";
-            switch (riiq)
+            switch (dayText)
             {
                 case "当天":
                     riqi = ""; break;
@@ -625,7 +625,7 @@ namespace COM.CYVEVEX.DB
             return riqi;
         }
         #endregion
-        private string[] aryTrainInfo(string[] temp, string paiChu)
+        private string[] aryTrainInfo(string[] cells, string paiChu)
         {
             int n = 0;
             ArrayList ary = new ArrayList();
@@ -633,29 +633,29 @@ namespace COM.CYVEVEX.DB
             // A token found in this list of station names containing "元" is always kept, even when
             // it ends with paiChu. The test is a substring match, so any token that appears inside
             // the list also passes.
-            string paichu = "元谋,广元,广元东,广元南,元坝,东元庆,礼元,元宝山,元氏,三元坝,元田坝,大元,元山子";
-            for (int i = 0; i < temp.Length; i++)
+            string yuanStations = "元谋,广元,广元东,广元南,元坝,东元庆,礼元,元宝山,元氏,三元坝,元田坝,大元,元山子";
+            for (int i = 0; i < cells.Length; i++)
             {
                 // A "-元" fare cell becomes "0" so it converts as a number.
-                if (temp[i].IndexOf("-元") >= 0)
-                    temp[i] = temp[i].Replace("-元", "0");
+                if (cells[i].IndexOf("-元") >= 0)
+                    cells[i] = cells[i].Replace("-元", "0");
 
                 if (paiChu.Length > 0)
                 {
-                    if (paichu.IndexOf(temp[i].Trim()) >= 0)
+                    if (yuanStations.IndexOf(cells[i].Trim()) >= 0)
                     {
-                        ary.Add(temp[i].Trim());
+                        ary.Add(cells[i].Trim());
                         n++;
                     }
-                    else if (!temp[i].Trim().EndsWith(paiChu) && !temp[i].StartsWith("求购") && !temp[i].StartsWith("转让") && !temp[i].StartsWith("机票") && !temp[i].StartsWith("2－7折预定"))
+                    else if (!cells[i].Trim().EndsWith(paiChu) && !cells[i].StartsWith("求购") && !cells[i].StartsWith("转让") && !cells[i].StartsWith("机票") && !cells[i].StartsWith("2－7折预定"))
                     {
-                        ary.Add(temp[i].Trim());
+                        ary.Add(cells[i].Trim());
                         n++;
                     }
                 }
-                else if (!temp[i].StartsWith("求购") && !temp[i].StartsWith("转让") && !temp[i].StartsWith("机票") && !temp[i].StartsWith("2－7折预定"))
+                else if (!cells[i].StartsWith("求购") && !cells[i].StartsWith("转让") && !cells[i].StartsWith("机票") && !cells[i].StartsWith("2－7折预定"))
                 {
-                    ary.Add(temp[i].Trim());
+                    ary.Add(cells[i].Trim());
                     n++;
                 }
             }
@@ -669,27 +669,27 @@ namespace COM.CYVEVEX.DB
         {
             if (!fileinfo.Exists)
                 return;
-            DirectoryInfo diseriry = fileinfo as DirectoryInfo;
-            if (diseriry == null)
+            DirectoryInfo dirInfo = fileinfo as DirectoryInfo;
+            if (dirInfo == null)
                 return;
             FileControl fc = new FileControl();
 
-            FileSystemInfo[] FInfo = diseriry.GetFileSystemInfos();
-            for (int i = 0; i < FInfo.Length; i++)
+            FileSystemInfo[] files = dirInfo.GetFileSystemInfos();
+            for (int i = 0; i < files.Length; i++)
             {
 
-                FileInfo fi1 = FInfo[i] as FileInfo;
-                if (fi1 != null)
+                FileInfo file = files[i] as FileInfo;
+                if (file != null)
                 {
-                    if (fi1.Name.ToLower().Equals("index.htm"))
+                    if (file.Name.ToLower().Equals("index.htm"))
                     {
-                        string temp = fc.ReaderFileData(fi1);
-                        fenxi(temp, fi1.Name);
+                        string text = fc.ReaderFileData(file);
+                        fenxi(text, file.Name);
                     }
                 }
                 else
                 {
-                    diguiFileCheCi(FInfo[i], fenxi);
+                    diguiFileCheCi(files[i], fenxi);
                 }
             }
         }
@@ -699,9 +699,9 @@ namespace COM.CYVEVEX.DB
         {
             // Converts a saved file name back to a train number, with "-" becoming "/" again, and
             // queues that train's query address in the rename list.
-            string lnn = oldfilename.Replace(".htm", "").Replace("-", "/");
+            string checi = oldfilename.Replace(".htm", "").Replace("-", "/");
             FileControl fc = new FileControl();
-            fc.ReWriteReadinnerText("huochedata/tielu/renamelist.txt", "http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + lnn);
+            fc.ReWriteReadinnerText("huochedata/tielu/renamelist.txt", "http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi=" + checi);
         }
         /// <summary>
         /// 清除
@@ -728,12 +728,12 @@ namespace COM.CYVEVEX.DB
         /// <returns></returns>
         public bool doZhan(string strZhanName)
         {
-            bool rtstr = false;
+            bool written = false;
 
             FileControl fc = new FileControl();
 
-            string ds = fc.ReaderFileData("/moban/mzhan.htm");
-            string tp, shi;
+            string template = fc.ReaderFileData("/moban/mzhan.htm");
+            string fileName, page;
             TrainInfo ti = new TrainInfo();
             // One page is written per station row matching the name, and each file is named by the
             // station id. The method returns true only if at least one page was written.
@@ -741,7 +741,7 @@ namespace COM.CYVEVEX.DB
             for (int i = 0; i < dv.Count; i++)
             {
                 DataView dv2 = ti.getZhanInfo(dv[i]["id"].ToString());
-                shi = ds.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["area_name"].ToString()));
+                page = template.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["area_name"].ToString()));
                 StringBuilder strB = new StringBuilder(@"<table border='0' bgcolor='#aaddff' cellspacing='1' cellpadding='0' width='98%' align='center'>");
                 strB.Append("<tr bgcolor='#f1f1f1'> ");
                 strB.Append("<th align='center' height='21'>车次</td>");
@@ -757,9 +757,9 @@ namespace COM.CYVEVEX.DB
                 for (int j = 0; j < dv2.Count; j++)
                 {
                     // Page file names use "-" for "/", matching the names doCheci writes.
-                    tp = dv2[j]["lineid"].ToString().Replace("/", "-");
+                    fileName = dv2[j]["lineid"].ToString().Replace("/", "-");
                     strB.Append("<tr bgcolor='#ffffff' onMouseOver=\" this.bgColor='#eeeeee';\" onMouseOut=\"this.bgColor='#ffffff';\">");
-                    strB.Append("<td align='center' height='21'><a href=\"../checi/" + HttpUtility.HtmlEncode(tp) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["lineid"].ToString()) + "</a></td>");
+                    strB.Append("<td align='center' height='21'><a href=\"../checi/" + HttpUtility.HtmlEncode(fileName) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["lineid"].ToString()) + "</a></td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["traintype"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'><a href=\"../chezhan/" + HttpUtility.HtmlEncode(Convert.ToString(ti.getZhanID(dv2[j]["shifa"].ToString()))) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["shifa"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["shifatime"].ToString()) + "</td>");
@@ -771,11 +771,11 @@ namespace COM.CYVEVEX.DB
                     strB.Append("</tr>");
                 }
                 strB.Append("</table>");
-                shi = shi.Replace("#content#", strB.ToString());
-                fc.WriteFileText("/chezhan/" + dv[i]["id"].ToString() + ".html", shi);
-                rtstr = true;
+                page = page.Replace("#content#", strB.ToString());
+                fc.WriteFileText("/chezhan/" + dv[i]["id"].ToString() + ".html", page);
+                written = true;
             }
-            return rtstr;
+            return written;
         }
         /// <summary>
         /// 生成省份车站页面
@@ -785,18 +785,18 @@ namespace COM.CYVEVEX.DB
         {
             // One page per province, listing its stations in pinyin order, each linking to its
             // station page. The file is named by the province id.
-            bool rtstr = false;
+            bool written = false;
 
             FileControl fc = new FileControl();
 
-            string ds = fc.ReaderFileData("/moban/mprovice.htm");
-            string shi;
+            string template = fc.ReaderFileData("/moban/mprovice.htm");
+            string page;
             TrainInfo ti = new TrainInfo();
             DataView dv = ti.getProvice();
             for (int i = 0; i < dv.Count; i++)
             {
                 DataView dv2 = ti.getProviceZhan(dv[i]["provicename"].ToString());
-                shi = ds.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["provicename"].ToString()));
+                page = template.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["provicename"].ToString()));
                 StringBuilder strB = new StringBuilder(@"<table border='0'  cellspacing='1' cellpadding='0' width='96%' align='center'>");
                 strB.Append("<tr><td align='left' style='word-break:break-all'> ");
                 for (int j = 0; j < dv2.Count; j++)
@@ -804,11 +804,11 @@ namespace COM.CYVEVEX.DB
                     strB.Append("&nbsp;&nbsp;<a href=\"../chezhan/" + HttpUtility.HtmlEncode(dv2[j]["id"].ToString()) + ".html\" >" + HttpUtility.HtmlEncode(dv2[j]["area_name"].ToString()) + "</a>");
                 }
                 strB.Append("</td></tr></table>");
-                shi = shi.Replace("#content#", strB.ToString());
-                fc.WriteFileText("/provice/" + dv[i]["id"].ToString() + ".html", shi);
-                rtstr = true;
+                page = page.Replace("#content#", strB.ToString());
+                fc.WriteFileText("/provice/" + dv[i]["id"].ToString() + ".html", page);
+                written = true;
             }
-            return rtstr;
+            return written;
         }
         /// <summary>
         /// 生成车次页面
@@ -819,11 +819,11 @@ namespace COM.CYVEVEX.DB
         {
             // Writes one page per row returned for the train number. The file name has "/"
             // replaced by "-", matching the links built on station pages.
-            bool rtstr = false;
+            bool written = false;
 
-            string tp, shi;
+            string fileName, page;
             FileControl fc = new FileControl();
-            string ds = fc.ReaderFileData("/moban/mcheci.htm");
+            string template = fc.ReaderFileData("/moban/mcheci.htm");
             TrainInfo ti = new TrainInfo();
             DataView dv = ti.getCheciSub(strLineid);
             for (int i = 0; i < dv.Count; i++)
@@ -847,12 +847,12 @@ namespace COM.CYVEVEX.DB
                 strB.Append("<td align='center' bgcolor='#e2e2e2'>全程距离</td>");
                 strB.Append("<td align='center' >" + HttpUtility.HtmlEncode(dv[i]["prockilo"].ToString()) + "公里</td>");
                 strB.Append("</tr></table>");
-                shi = ds.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["shifa"].ToString()));
-                shi = shi.Replace("#area1#", HttpUtility.HtmlEncode(dv[i]["zhongdian"].ToString()));
-                shi = shi.Replace("#checi#", HttpUtility.HtmlEncode(dv[i]["lineid"].ToString()));
-                shi = shi.Replace("#contentsub#", strB.ToString());
+                page = template.Replace("#area#", HttpUtility.HtmlEncode(dv[i]["shifa"].ToString()));
+                page = page.Replace("#area1#", HttpUtility.HtmlEncode(dv[i]["zhongdian"].ToString()));
+                page = page.Replace("#checi#", HttpUtility.HtmlEncode(dv[i]["lineid"].ToString()));
+                page = page.Replace("#contentsub#", strB.ToString());
 
-                tp = dv[i]["lineid"].ToString().Replace("/", "-");
+                fileName = dv[i]["lineid"].ToString().Replace("/", "-");
 
                 DataView dv2 = ti.getCheciDetail(dv[i]["lineid"].ToString());
                 strB = new StringBuilder(@"<table border='0' bgcolor='#aaddff' cellspacing='1' cellpadding='0' width='98%' align='center'>");
@@ -882,11 +882,11 @@ namespace COM.CYVEVEX.DB
                 // context.
                 strB.Append("查看更多<a href=\"../liecheshikebiao.aspx?zhongdian=" + HttpContext.Current.Server.UrlEncode(dv[i]["zhongdian"].ToString()) + "&chufa=" + HttpContext.Current.Server.UrlEncode(dv[i]["shifa"].ToString()) + "&qyerytype=queryzhanzhan\"><span class='redb'>" + HttpUtility.HtmlEncode(dv[i]["shifa"].ToString()) + "</span>到<span class='redb'>" + HttpUtility.HtmlEncode(dv[i]["zhongdian"].ToString()) + "</span>列车时刻表</a>");
                 strB.Append("</h1>");
-                shi = shi.Replace("#content#", strB.ToString());
-                fc.WriteFileText("../checi/" + tp + ".html", shi);
-                rtstr = true;
+                page = page.Replace("#content#", strB.ToString());
+                fc.WriteFileText("../checi/" + fileName + ".html", page);
+                written = true;
             }
-            return rtstr;
+            return written;
         }
         /// <summary>
         /// 处理主页相关的所有车次
@@ -896,11 +896,11 @@ namespace COM.CYVEVEX.DB
         {
             // Lists every train number, grouped by train type, on a single index page. It always
             // returns true once the file write returns.
-            bool rtstr = false;
-            string rx, sx;
+            bool written = false;
+            string fileName, page;
             FileControl fc = new FileControl();
 
-            sx = fc.ReaderFileData("../moban/mallcheci.htm");
+            page = fc.ReaderFileData("../moban/mallcheci.htm");
             TrainInfo ti = new TrainInfo();
             DataView dv = ti.getDTrainType();
 
@@ -913,16 +913,16 @@ namespace COM.CYVEVEX.DB
                 strB.Append("<span class=redb>" + HttpUtility.HtmlEncode(dv[i]["traintype"].ToString()) + ":</span>");
                 for (int j = 0; j < dv2.Count; j++)
                 {
-                    rx = dv2[j]["lineid"].ToString().Replace("/", "-");
-                    strB.Append("&nbsp;&nbsp;<a href=\"../checi/" + HttpUtility.HtmlEncode(rx) + ".html\" >" + HttpUtility.HtmlEncode(dv2[j]["lineid"].ToString()) + "</a>");
+                    fileName = dv2[j]["lineid"].ToString().Replace("/", "-");
+                    strB.Append("&nbsp;&nbsp;<a href=\"../checi/" + HttpUtility.HtmlEncode(fileName) + ".html\" >" + HttpUtility.HtmlEncode(dv2[j]["lineid"].ToString()) + "</a>");
                 }
                 strB.Append("<hr size=1>");
             }
             strB.Append("</td></tr></table>");
-            sx = sx.Replace("#content#", strB.ToString());
-            fc.WriteFileText("../checi/checi.htm", sx);
-            rtstr = true;
-            return rtstr;
+            page = page.Replace("#content#", strB.ToString());
+            fc.WriteFileText("../checi/checi.htm", page);
+            written = true;
+            return written;
         }
     }
 }
