@@ -73,7 +73,7 @@ public partial class queryzhan : System.Web.UI.Page
             {
                 Jscript.throwMessage("车次编号有误");
             }
-            this.RedirectxCheci(checi);
+            this.RedirectCheci(checi);
         }
         else if (qyerytype.Equals("querychezhan"))
         {
@@ -83,14 +83,14 @@ public partial class queryzhan : System.Web.UI.Page
             {
                 Jscript.throwMessage("车站不能为空");
             }
-            this.RedirectxZhan(chezhanName);
+            this.RedirectZhan(chezhanName);
         }
     }
 
-    private void RedirectxCheci(string checi)
+    private void RedirectCheci(string checi)
     {
-        TrainInfo ob = new TrainInfo();
-        DataView checiInfo = ob.getCheciID(checi);
+        TrainInfo ti = new TrainInfo();
+        DataView checiInfo = ti.getCheciID(checi);
         if (checiInfo.Count <= 0)
         {
             this.s_content = "没有查询到<span class='redb'>" + HttpUtility.HtmlEncode(checi) + "</span>这个车次";
@@ -120,37 +120,37 @@ public partial class queryzhan : System.Web.UI.Page
         this.s_content = sb.ToString();
     }
 
-    private void RedirectxZhan(string zhanName)
+    private void RedirectZhan(string zhanName)
     {
-        string zhanids = string.Empty;
-        TrainInfo ob = new TrainInfo();
-        zhanids = ob.getZhanID(zhanName);
-        if (zhanids == null || zhanids.Length <= 0)
+        string zhanId = string.Empty;
+        TrainInfo ti = new TrainInfo();
+        zhanId = ti.getZhanID(zhanName);
+        if (zhanId == null || zhanId.Length <= 0)
         {
             this.s_content = "没有查询到<span class='redb'>" + HttpUtility.HtmlEncode(zhanName) + "</span>这个车站";
             return;
         }
-        this.writeCook("cz", zhanName + "-" + zhanids);
-        Response.Redirect("/chezhan/" + zhanids + ".html");
+        this.writeCook("cz", zhanName + "-" + zhanId);
+        Response.Redirect("/chezhan/" + zhanId + ".html");
     }
 
-    private string getRadion(string zhan, string radioname)
+    private string getRadios(string zhan, string radioname)
     {
-        string areaRadion = "";
+        string radios = "";
         if (StringUtil.IsChina(zhan))
         {
-            areaRadion = "<input type='radio' name='" + radioname + "' value='" + HttpUtility.HtmlEncode(zhan) + "' checked>" + HttpUtility.HtmlEncode(zhan);
+            radios = "<input type='radio' name='" + radioname + "' value='" + HttpUtility.HtmlEncode(zhan) + "' checked>" + HttpUtility.HtmlEncode(zhan);
         }
         else
         {
-            TrainInfo ob = new TrainInfo();
-            DataView dvArea = ob.getDAreaNameByPinyin(zhan);
+            TrainInfo ti = new TrainInfo();
+            DataView dvArea = ti.getDAreaNameByPinyin(zhan);
             for (int i = 0; i < dvArea.Count; ++i)
             {
-                areaRadion = areaRadion + "<input type='radio' name='" + radioname + "' value='" + dvArea[i]["area_name"] + "' checked>" + dvArea[i]["area_name"] + "<br/>";
+                radios = radios + "<input type='radio' name='" + radioname + "' value='" + dvArea[i]["area_name"] + "' checked>" + dvArea[i]["area_name"] + "<br/>";
             }
         }
-        return areaRadion;
+        return radios;
     }
 
     private string jisuanZhanZhanProcTime(string Comeriqi, string Goriqi, string comeTime, string goTime, out string newComeTime)
@@ -205,8 +205,8 @@ public partial class queryzhan : System.Web.UI.Page
         string procTime, comeRiqi, lieURL, lineInfoTitleStr;
         if (StringUtil.IsChina(this.chufa) && StringUtil.IsChina(this.zhongdian))
         {
-            TrainInfo ob = new TrainInfo();
-            DataView lineList = ob.getDZhanZhanInfo(this.chufa, this.zhongdian);
+            TrainInfo ti = new TrainInfo();
+            DataView lineList = ti.getDZhanZhanInfo(this.chufa, this.zhongdian);
             if (lineList.Count <= 0)
             {
                 this.s_content = "没有查询到从<span class='redb'>" + HttpUtility.HtmlEncode(this.chufa) + "</span>到<span class='redb'>" + HttpUtility.HtmlEncode(this.zhongdian) + "</span>直达车";
@@ -291,9 +291,9 @@ public partial class queryzhan : System.Web.UI.Page
             lieList.Append("<tr align='center'> <td colspan='2' height='20'>请确认您要查询的车站<br><br></td></tr>");
             lieList.Append("<tr  align='center' valign='top'> ");
             lieList.Append(" <td width='50%' height='30'><font color='#FF0000'>出发站：</font><br>");
-            lieList.Append(this.getRadion(this.chufa, "chufa") + "</td>");
+            lieList.Append(this.getRadios(this.chufa, "chufa") + "</td>");
             lieList.Append(" <td width='50%' height='30'><font color='#FF0000'>到达站：</font><br>");
-            lieList.Append(this.getRadion(this.zhongdian, "zhongdian") + "</td></tr>");
+            lieList.Append(this.getRadios(this.zhongdian, "zhongdian") + "</td></tr>");
 
             lieList.Append("<tr align='center'> ");
             lieList.Append("<td colspan='2'>");
@@ -310,8 +310,8 @@ public partial class queryzhan : System.Web.UI.Page
         {
             return;
         }
-        HttpCookie _cook = new HttpCookie(name, HttpUtility.UrlEncode(value));
-        _cook.Expires = DateTime.Now.AddDays(360.0);
-        Response.Cookies.Add(_cook);
+        HttpCookie cookie = new HttpCookie(name, HttpUtility.UrlEncode(value));
+        cookie.Expires = DateTime.Now.AddDays(360.0);
+        Response.Cookies.Add(cookie);
     }
 }

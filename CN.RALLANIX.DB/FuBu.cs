@@ -111,7 +111,7 @@ namespace CN.RALLANIX.DB
         private void shengch(int infoType, string checi, string chufazhan, string daodazhan, string xibie, int piaoNum, string fadate, string nowCity, string tel, string memo, int comefrom, string lastid)
         {
             COM.CYVEVEX.COMP.FileControl fc = new COM.CYVEVEX.COMP.FileControl();
-            string id="";
+            string contact="";
             StringBuilder sb_content = new StringBuilder("<table border='0' class='kuang'  bgcolor='#84ADE7' cellspacing='1' cellpadding='0' width='100%' align='center'>");
             sb_content.Append("<tr  bgcolor='#ffffff'>");
             sb_content.Append("<td height='22' width='40px'  align='center' bgcolor='#e2e2e2'>车次</td>");
@@ -139,11 +139,11 @@ namespace CN.RALLANIX.DB
             sb_content.Append("<td align='center' >" + piaoNum + "</td>");
 
             sb_content.Append("</tr>");
-            if (nowCity.Length > 0) id = "所在城市：" + nowCity;
-            if (tel.Length > 0) id = id + " 联系电话：" + tel;
+            if (nowCity.Length > 0) contact = "所在城市：" + nowCity;
+            if (tel.Length > 0) contact = contact + " 联系电话：" + tel;
             sb_content.Append("<tr bgcolor='#ffffff'> ");
             sb_content.Append("<td height='22' align='center' bgcolor='#e2e2e2'>其他说明</td>");
-            sb_content.Append("<td align='center' >" + SecurityElement.Escape(id)  + "<br/>" + SecurityElement.Escape(memo) +" </td>");
+            sb_content.Append("<td align='center' >" + SecurityElement.Escape(contact)  + "<br/>" + SecurityElement.Escape(memo) +" </td>");
 
             sb_content.Append("</tr></table>");
             string str_path, str_content;
@@ -182,33 +182,33 @@ namespace CN.RALLANIX.DB
 
         public bool piaocaiji(string lastid,string url)
         {
-            string sCode,response;
-            string rchecki="";
-            int idpiao = System.Convert.ToInt32(lastid);
+            string pageUrl,response;
+            string checi="";
+            int firstId = System.Convert.ToInt32(lastid);
             COM.CYVEVEX.COMP.GetRemoteObj gro = new COM.CYVEVEX.COMP.GetRemoteObj();
 
             string chufazhan, daodazhan, xibie, fadate;
-            string responeLeb, nowcity, tel, memo;
+            string infoLabel, nowcity, tel, memo;
             nowcity = "";
             tel = "";
             memo = "";
-            for (int i = idpiao; i < idpiao + 100; i++)
+            for (int i = firstId; i < firstId + 100; i++)
             {
-                sCode = url + System.Convert.ToString(i);
-                response = gro.GetRemoteHtmlCode_WebRequest(sCode, "get", "", "gb2312");
+                pageUrl = url + System.Convert.ToString(i);
+                response = gro.GetRemoteHtmlCode_WebRequest(pageUrl, "get", "", "gb2312");
                 response = gro.ReplaceEnterSpace(response);
                 infoType it = infoType.转让;
                 fromType ft = fromType.HUOCHE;
 
-                responeLeb = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "供求信息</a>\t\t<br/><br/>\t\t\t\t<h3>[", "]</span>",2);
-                rchecki = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "车次：<spanclass=redb>", "</span><br/>\t\t\t出发站：",2);
+                infoLabel = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "供求信息</a>\t\t<br/><br/>\t\t\t\t<h3>[", "]</span>",2);
+                checi = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "车次：<spanclass=redb>", "</span><br/>\t\t\t出发站：",2);
                 chufazhan = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "</span><br/>\t\t\t出发站：", "<br/>\t\t\t到达站：",2);
 
                 daodazhan = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "到达站：", "<br/>\t\t\t数量：",2);
                 xibie = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "席别：", "<br/>\t\t\t发车日期：",2);
                
                 fadate = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "<br/>\t\t\t发车日期：", "\t\t</div>\t\t<br/><br/>\t\t<h2>转让/求购人信息</h2>",2);
-                if (rchecki.Length>0 && chufazhan.Length>0 && daodazhan.Length>0
+                if (checi.Length>0 && chufazhan.Length>0 && daodazhan.Length>0
                     && xibie.Length>0 && fadate.Length > 0)
                 {
                     int piaonum=System.Convert.ToInt32(COM.CYVEVEX.COMP.StringUtil.GetContent(response, "数量：<spanclass=redb>", "</span>张<br/>",2));
@@ -216,12 +216,12 @@ namespace CN.RALLANIX.DB
                     nowcity = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "所在城市：", "<br/>\t\t\t联系方式/其它说明",2);
                     memo = COM.CYVEVEX.COMP.StringUtil.GetContent(response, "<br/>\t\t\t联系方式/其它说明：", "</div>",2);
                     memo=memo.Replace("\t","");
-                    if (responeLeb.Equals("转让"))
+                    if (infoLabel.Equals("转让"))
                     { it = infoType.转让; }
-                    if (responeLeb.EndsWith("求购"))
+                    if (infoLabel.EndsWith("求购"))
                     { it = infoType.求购; }
 
-                    addPiao(System.Convert.ToInt32(it), rchecki, chufazhan, daodazhan, xibie, piaonum, fadate, nowcity, tel, memo, System.Convert.ToInt32(ft), i.ToString());
+                    addPiao(System.Convert.ToInt32(it), checi, chufazhan, daodazhan, xibie, piaonum, fadate, nowcity, tel, memo, System.Convert.ToInt32(ft), i.ToString());
                 }
                 else
                 {

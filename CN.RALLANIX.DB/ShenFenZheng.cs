@@ -13,8 +13,8 @@ namespace CN.RALLANIX.DB
     {
         public string getSFZinfo(string sfid)
         {
-            object ss=ExecuteScalar("select top 1 sfprov from t_shenfenzhen where sfid='" + SafeSql(sfid) + "' ");
-            if (ss == null)
+            object obj=ExecuteScalar("select top 1 sfprov from t_shenfenzhen where sfid='" + SafeSql(sfid) + "' ");
+            if (obj == null)
             {
                 // Returned text reads "Sorry, nothing found", so a caller cannot tell it apart
                 // from a real region name by type.
@@ -22,7 +22,7 @@ namespace CN.RALLANIX.DB
             }
             else
             {
-                return ss.ToString();
+                return obj.ToString();
             }
         }
 
@@ -32,14 +32,14 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getSciyt(string sfid, out string sfprov)
         {
-            object ss = ExecuteScalar("select sfprov from t_shenfenzhen where sfid='" + SafeSql(sfid) + "' ");
-            if (ss == null)
+            object obj = ExecuteScalar("select sfprov from t_shenfenzhen where sfid='" + SafeSql(sfid) + "' ");
+            if (obj == null)
             {
                 sfprov = "";
             }
             else
             {
-                sfprov = ss.ToString();
+                sfprov = obj.ToString();
             }
             return dataView("select id,sfid,sfprov from t_shenfenzhen where sfid like'" + SafeSql(sfid) + "%' and len(sfid)=4 ");
         }
@@ -51,24 +51,24 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getSfArea(string cityid, out string sfcityname,out string sfprovname)
         {
-            object ss = ExecuteScalar("select sfprov from t_shenfenzhen where sfid='" + SafeSql(cityid) + "' ");
-            if (ss == null)
+            object obj = ExecuteScalar("select sfprov from t_shenfenzhen where sfid='" + SafeSql(cityid) + "' ");
+            if (obj == null)
             {
                 sfcityname = "";
             }
             else
             {
-                sfcityname= ss.ToString();
+                sfcityname= obj.ToString();
             }
 
-            ss = ExecuteScalar("select sfprov from t_shenfenzhen where sfid='" + SafeSql(cityid.Substring(0,2)) + "' ");
-            if (ss == null)
+            obj = ExecuteScalar("select sfprov from t_shenfenzhen where sfid='" + SafeSql(cityid.Substring(0,2)) + "' ");
+            if (obj == null)
             {
                 sfprovname = "";
             }
             else
             {
-                sfprovname= ss.ToString();
+                sfprovname= obj.ToString();
             }
             return dataView("select id,sfid,sfprov from t_shenfenzhen where sfid like'" + SafeSql(cityid) + "%' and len(sfid)=6 ");
         }

@@ -202,8 +202,8 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public Boolean blnTrainLine()
         {
-            string ss = ExecuteScalar("select count(*) from T_TrainInfo where LineID='" + SafeSql(lineid) + "'").ToString();
-            if (!ss.Equals("0"))
+            string count = ExecuteScalar("select count(*) from T_TrainInfo where LineID='" + SafeSql(lineid) + "'").ToString();
+            if (!count.Equals("0"))
             {
                 return true;
             }
@@ -214,8 +214,8 @@ namespace CN.RALLANIX.DB
         {
             // ExecuteScalar returns the first column of the first row, so a non-null result means
             // at least one match.
-            object ss = ExecuteScalar("select * from T_TrainInfo where LineID='" + SafeSql(strLineID) + "'");
-            if (ss != null)
+            object obj = ExecuteScalar("select * from T_TrainInfo where LineID='" + SafeSql(strLineID) + "'");
+            if (obj != null)
             {
                 return true;
             }
@@ -356,12 +356,12 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getZhan( string strZhanName)
         {
-            string aa = "Select  id,area_name from T_TrainArea";
+            string sql = "Select  id,area_name from T_TrainArea";
             if (strZhanName != "")
             {
-                aa = aa + " where area_name='" + SafeSql(strZhanName) +"'";
+                sql = sql + " where area_name='" + SafeSql(strZhanName) +"'";
             }
-            DataView dv = dataView(aa.ToString());
+            DataView dv = dataView(sql.ToString());
             return dv;
         }
 
@@ -370,12 +370,12 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public string getZhanID(string areaname)
         {
-            object ss = ExecuteScalar("Select id from T_TrainArea where area_name='" + SafeSql(areaname) + "'");
-            if (ss == null)
+            object obj = ExecuteScalar("Select id from T_TrainArea where area_name='" + SafeSql(areaname) + "'");
+            if (obj == null)
             {
-                ss = "";
+                obj = "";
             }
-            return ss.ToString();
+            return obj.ToString();
         }
 
         /// <summary>
@@ -386,8 +386,8 @@ namespace CN.RALLANIX.DB
         public string getZhanName(string zhandi,out string provname,out string provid)
         {
             string str;
-            object ss = ExecuteScalar("select a.area_name+'_'+a.area_provice+'_'+cast(b.id as varchar(8)) as id  from t_trainarea a left join t_provice b on a.area_provice =b.provicename where a.id='" + SafeSql(zhandi) + "' ");
-            if (ss == null || ss == DBNull.Value)
+            object obj = ExecuteScalar("select a.area_name+'_'+a.area_provice+'_'+cast(b.id as varchar(8)) as id  from t_trainarea a left join t_provice b on a.area_provice =b.provicename where a.id='" + SafeSql(zhandi) + "' ");
+            if (obj == null || obj == DBNull.Value)
             {
                 str = "";
                 provname="";
@@ -395,10 +395,10 @@ namespace CN.RALLANIX.DB
             }
             else
             {
-                string[] ssid=ss.ToString().Split('_');
-                provname=ssid[1];
-                provid=ssid[2];
-                str =ssid[0];
+                string[] parts=obj.ToString().Split('_');
+                provname=parts[1];
+                provid=parts[2];
+                str =parts[0];
             }
             return str;
         }
@@ -408,8 +408,8 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getCheciID(string checiid)
         {
-            string aa = "Select  lineid,traintype,shifa,zhongdian from T_TrainInfo where lineid like '%" + SafeSql(checiid) + "%' and flag=2 ";
-            DataView dv = dataView(aa);
+            string sql = "Select  lineid,traintype,shifa,zhongdian from T_TrainInfo where lineid like '%" + SafeSql(checiid) + "%' and flag=2 ";
+            DataView dv = dataView(sql);
             return dv;
         }
 
@@ -418,26 +418,26 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getCheciSub(string lineid)
         {
-            string aa = "Select  lineid,traintype,shifa,zhongdian,proctime,prockilo from T_TrainInfo where flag=2 ";
+            string sql = "Select  lineid,traintype,shifa,zhongdian,proctime,prockilo from T_TrainInfo where flag=2 ";
             if (lineid != "")
             {
-                aa = aa + " and lineid='" + SafeSql(lineid) + "'";
+                sql = sql + " and lineid='" + SafeSql(lineid) + "'";
             }
-            DataView dv = dataView(aa);
+            DataView dv = dataView(sql);
             return dv;
         }
 
         public DataView getPersonCheciSub(string lineid)
         {
-            string aa = "Select top 1 lineid,traintype,shifa,zhongdian,proctime,prockilo from T_TrainInfo where lineid='" + SafeSql(lineid) + "' and flag=2 ";
-            DataView dv = dataView(aa);
+            string sql = "Select top 1 lineid,traintype,shifa,zhongdian,proctime,prockilo from T_TrainInfo where lineid='" + SafeSql(lineid) + "' and flag=2 ";
+            DataView dv = dataView(sql);
             return dv;
         }
 
         public DataView getDAreaNameByPinyin(string pinyin)
         {
-            string aa = "Select  area_name from T_TrainArea where area_pinyin='" + SafeSql(pinyin) + "'";
-            DataView dv = dataView(aa);
+            string sql = "Select  area_name from T_TrainArea where area_pinyin='" + SafeSql(pinyin) + "'";
+            DataView dv = dataView(sql);
             return dv;
         }
 
@@ -454,22 +454,22 @@ namespace CN.RALLANIX.DB
 
         public DataView getProvice()
         {
-            string aa = "Select  id,provicename from t_provice ";
-            DataView dv = dataView(aa);
+            string sql = "Select  id,provicename from t_provice ";
+            DataView dv = dataView(sql);
             return dv;
         }
 
         public string getProviceName(string provid)
         {
             string str;
-            object ss = ExecuteScalar("select provicename from t_provice where id='" + SafeSql(provid) + "' ");
-            if (ss == null)
+            object obj = ExecuteScalar("select provicename from t_provice where id='" + SafeSql(provid) + "' ");
+            if (obj == null)
             {
                 str = "";
             }
             else
             {
-                str = ss.ToString();
+                str = obj.ToString();
             }
             return str;
         }
@@ -486,8 +486,8 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getDTrainType()
         {
-            string aa = "Select distinct traintype from t_traininfo  ";
-            DataView dv = dataView(aa);
+            string sql = "Select distinct traintype from t_traininfo  ";
+            DataView dv = dataView(sql);
             return dv;
         }
 

@@ -158,7 +158,7 @@ namespace CN.RALLANIX.DB
 			string SearchConditionOne;	//搜索条件
 			string SearchConditionTwo;	//搜索内嵌条件
 			string SelectTableName;		//搜索字段
-			string Where;
+			string sql;
 
 			//默认每页十条数据
 			if(PageSize=="")
@@ -190,15 +190,15 @@ namespace CN.RALLANIX.DB
 
 			if(Convert.ToInt32(PageIndex)>1)
 			{
-				Where="SELECT TOP " + PageSize + " " + SelectTableName + " "
+				sql="SELECT TOP " + PageSize + " " + SelectTableName + " "
 					+" FROM blog_Member"
 					+"\t WHERE (mem_ID < (SELECT Min(mem_ID) FROM (SELECT TOP "+ intPageIndex +" mem_ID FROM blog_Member  "+ SearchConditionOne +") AS T)) " + SearchConditionTwo + "";
 			}
 			else
 			{
-				Where="SELECT TOP " + PageSize + " " + SelectTableName + " FROM blog_Member "+ SearchConditionOne +"";
+				sql="SELECT TOP " + PageSize + " " + SelectTableName + " FROM blog_Member "+ SearchConditionOne +"";
 			}
-			return dataView(Where);
+			return dataView(sql);
 		}
 
 		/// <summary>
@@ -206,10 +206,10 @@ namespace CN.RALLANIX.DB
 		/// </summary>
 		public DataView Member_SELECT(string mem_Name)
 		{
-			string Where;
-			Where="SELECT * FROM blog_Member where mem_Name like '%"+ SqlText(mem_Name) +"%'";
+			string sql;
+			sql="SELECT * FROM blog_Member where mem_Name like '%"+ SqlText(mem_Name) +"%'";
 
-			return dataView(Where);
+			return dataView(sql);
 		}
 
 		/// <summary>
@@ -217,10 +217,10 @@ namespace CN.RALLANIX.DB
 		/// </summary>
 		public void Member_DELETE(string mem_ID)
 		{
-			string Delete;
-			Delete="DELETE FROM blog_Member where mem_ID="+ SqlToken(mem_ID) +"";
+			string sql;
+			sql="DELETE FROM blog_Member where mem_ID="+ SqlToken(mem_ID) +"";
 
-			ExecuteSql(Delete);
+			ExecuteSql(sql);
 		}
 
 		/// <summary>
@@ -228,9 +228,9 @@ namespace CN.RALLANIX.DB
 		/// </summary>
 		public void Member_UPDATE(string mem_ID,string mem_Status)
 		{
-			string Update;
-			Update="UPDATE blog_Member SET mem_Status = '"+ SqlText(mem_Status) +"' where mem_ID="+ SqlToken(mem_ID) +"";
-			ExecuteSql(Update);
+			string sql;
+			sql="UPDATE blog_Member SET mem_Status = '"+ SqlText(mem_Status) +"' where mem_ID="+ SqlToken(mem_ID) +"";
+			ExecuteSql(sql);
 		}
 
 		/// <summary>

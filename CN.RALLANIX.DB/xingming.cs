@@ -19,14 +19,14 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public int getBihua(string hanzi)
         {
-            object ss = ExecuteScalar("select id from bihua where charindex('" + SafeSql(hanzi) + "',cname)>0 ");
-            if (ss == null)
+            object obj = ExecuteScalar("select id from bihua where charindex('" + SafeSql(hanzi) + "',cname)>0 ");
+            if (obj == null)
             {
                 return 0;
             }
             else
             {
-                return Convert.ToInt32(ss);
+                return Convert.ToInt32(obj);
             }
         }
 

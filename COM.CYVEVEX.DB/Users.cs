@@ -21,8 +21,8 @@ namespace COM.CYVEVEX.DB
 		public bool Vld_UserName(string username) 
 		{            
 			strSql="SELECT COUNT('') FROM blog_Member WHERE mem_Name='"+SqlSafe.Quote(username)+"'";
-			string get=ExecuteScalar(strSql).ToString(); 
-			if(get!="0") 
+			string count=ExecuteScalar(strSql).ToString(); 
+			if(count!="0") 
 			{      
 				return true;  
 			}
@@ -88,8 +88,8 @@ namespace COM.CYVEVEX.DB
             System.Data.DataView myDataView=Vld_Admin(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(myDataView.Count>0)                         //比较用户名和密码 
 			{       
-				System.Web.HttpCookie cUserName = UsersInfo.NewCookie("memhashKey",myDataView[0][0].ToString());
-				HttpContext.Current.Response.Cookies.Add(cUserName);
+				System.Web.HttpCookie cHashKey = UsersInfo.NewCookie("memhashKey",myDataView[0][0].ToString());
+				HttpContext.Current.Response.Cookies.Add(cHashKey);
 			}
 			else 
 			{   

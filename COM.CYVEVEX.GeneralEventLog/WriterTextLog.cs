@@ -9,15 +9,15 @@ namespace COM.CYVEVEX.GeneralEventLog {
         public static void WriteEntry(string FunctionName, string LogMessage) {
             StreamWriter sw = null;
             //采取新的方式为了代码移植方便和解决在com+中路径问题
-            string temp = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-            temp = temp + "1log\\EventLog" + DateTime.Today.ToString("yyyyMMdd") + ".txt";
+            string path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
+            path = path + "1log\\EventLog" + DateTime.Today.ToString("yyyyMMdd") + ".txt";
             
             try {
-                if (!File.Exists(temp)) {
-                    sw = File.CreateText(temp);
+                if (!File.Exists(path)) {
+                    sw = File.CreateText(path);
                 }
                 else {
-                    sw = File.AppendText(temp);
+                    sw = File.AppendText(path);
                 }
                 // Line format is "yyyy-MM-dd HH:mm:ss(FunctionName) :message".
                 sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "(" + FunctionName + ") :" + LogMessage);

@@ -21,23 +21,23 @@ public class admin_huoche : Page {
 
 
   protected void Button5_Click(object sender, EventArgs e) {
-    var front = new WriteTrainData();
+    var data = new WriteTrainData();
     // An empty string is passed as the argument.
-    front.doZhan("");
+    data.doZhan("");
   }
 
   protected void Button6_Click(object sender, EventArgs e) {
-    var front = new WriteTrainData();
-    front.doCheci("");
+    var data = new WriteTrainData();
+    data.doCheci("");
   }
 
   protected void Button7_Click(object sender, EventArgs e) {
-    var front = new WriteTrainData();
-    front.doProviceZhan();
+    var data = new WriteTrainData();
+    data.doProviceZhan();
   }
 
   protected void Button8_Click(object sender, EventArgs e) {
-    var front = new WriteTrainData();
-    front.doCheciAll();
+    var data = new WriteTrainData();
+    data.doCheciAll();
   }
 }
