@@ -39,7 +39,7 @@ public partial class _Default : System.Web.UI.Page
         if (System.Web.HttpContext.Current.Request.Cookies[cookname] != null)
         {
             // Cookie values are stored URL-encoded and decoded here, before splitting on '-'.
-            return System.Web.HttpUtility.UrlDecode(Request.Cookies[cookname].Value.ToString());
+            return System.Web.HttpUtility.UrlDecode(Request.Cookies[cookname].Value);
         }
         return null;
     }

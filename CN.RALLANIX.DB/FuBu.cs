@@ -66,22 +66,14 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public SqlDataReader getEpiao(int topCount, int itype)
         {
-            string strSql;
-            SqlDataReader dr;
-            strSql ="select top "+ topCount+" * from epiao where  infotype="+itype+" order by id desc, fadate desc";
-            dr = dataReader(strSql);
-            return dr;
+            return dataReader("select top "+ topCount+" * from epiao where  infotype="+itype+" order by id desc, fadate desc");
         }
         /// <summary>
         /// 获取前几条数据
         /// </summary>
         public DataView getDEpiao(int topCount, int itype)
         {
-            string strSql;
-            DataView dv;
-            strSql = "select top " + topCount + " * from epiao where  infotype=" + itype + " order by id desc, fadate desc";
-            dv = dataView(strSql);
-            return dv;
+            return dataView("select top " + topCount + " * from epiao where  infotype=" + itype + " order by id desc, fadate desc");
         }
         /// <summary>
         /// 查看某个出发站到达站的发布信息
@@ -91,20 +83,14 @@ namespace CN.RALLANIX.DB
         public DataView Czpiao(string chufa,string daoda)
         {
             
-            string strWhere="";
-             string today = DateTime.Today.ToString("yyyy-MM-dd");
-            strWhere = "select  * from epiao where  fadate>'" + today + "' and chufazhan='" + SqlSafe.Text(chufa) + "' and daodazhan='" + SqlSafe.Text(daoda) + "'    order by fadate desc, id desc";
-            DataView dv = dataView(strWhere);
-            return dv;
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            string sql = "select  * from epiao where  fadate>'" + today + "' and chufazhan='" + SqlSafe.Text(chufa) + "' and daodazhan='" + SqlSafe.Text(daoda) + "'    order by fadate desc, id desc";
+            return dataView(sql);
 
         }
 
         public DataView Epiao_list()
         {
-            string today = DateTime.Today.Year.ToString()+"-"
-                +DateTime.Today.Month.ToString()+"-"
-                +DateTime.Today.Day.ToString();
-            
             return dataView("select id,infotype,chufazhan+'到'+daodazhan+' 发车日期：'+fadate as echufa ,'epiao/'+fadate+'/'+lastid+'.html' as eurl from epiao  order by fadate desc,id desc");
         }
         //生成静态页

@@ -143,7 +143,7 @@ namespace CN.RALLANIX.DB
             DataView dv = QueryAreaName(lineid);
             if (dv.Count > 0)
             {
-                if (trainType.Equals(dv[0]["TrainType"]) & lineid.Equals(dv[0]["LineID"]) & Convert.ToSingle(dv[0]["yingzuo"]) == Convert.ToSingle(yingzuo) & Convert.ToSingle(dv[0]["yingwo"]) == Convert.ToSingle(yingwo) & Convert.ToSingle(dv[0]["ruanzuo"]) == Convert.ToSingle(ruanzuo) & Convert.ToInt32(dv[0]["procKilo"]) == procKilo & Convert.ToInt32(dv[0]["flag"]) == flag & shifa.Equals(dv[0]["shifa"]) & zhongdian.Equals(dv[0]["zhongdian"]) & zhongdaoTime.Equals(dv[0]["zhongdaoTime"]) & shifaTime.Equals(dv[0]["shifaTime"]) & procTime.Equals(dv[0]["procTime"]) & Convert.ToSingle(dv[0]["ruanwo"]) == Convert.ToSingle(ruanwo))
+                if (trainType.Equals(dv[0]["TrainType"]) & lineid.Equals(dv[0]["LineID"]) & Convert.ToSingle(dv[0]["yingzuo"]) == yingzuo & Convert.ToSingle(dv[0]["yingwo"]) == yingwo & Convert.ToSingle(dv[0]["ruanzuo"]) == ruanzuo & Convert.ToInt32(dv[0]["procKilo"]) == procKilo & Convert.ToInt32(dv[0]["flag"]) == flag & shifa.Equals(dv[0]["shifa"]) & zhongdian.Equals(dv[0]["zhongdian"]) & zhongdaoTime.Equals(dv[0]["zhongdaoTime"]) & shifaTime.Equals(dv[0]["shifaTime"]) & procTime.Equals(dv[0]["procTime"]) & Convert.ToSingle(dv[0]["ruanwo"]) == ruanwo)
                 {
                     // DateTime.Now is written through the server culture's ToString, so the
                     // database must accept that format.
@@ -346,8 +346,7 @@ namespace CN.RALLANIX.DB
             System.Text.StringBuilder sb = new System.Text.StringBuilder(" Select a.traintype,a.shifa,a.shifatime,a.zhongdian,a.zhongdaotime,b.* from t_traininfo A inner join ");
             sb.Append(" (SELECT lineid,T_TrainArea.id, area_name,comeriqi,cometime,gotime,seqNumber from t_lineinfo left join T_TrainArea on t_lineinfo.area_id=T_TrainArea.id where T_TrainArea.id= '" + SafeSql(zhanid) + "') B");
             sb.Append("  on a.lineid=b.lineid where a.flag=2 order by b.cometime,b.lineid");
-            DataView dv = dataView(sb.ToString());
-            return dv;
+            return dataView(sb.ToString());
         }
 
         /// <summary>
@@ -361,8 +360,7 @@ namespace CN.RALLANIX.DB
             {
                 sql = sql + " where area_name='" + SafeSql(strZhanName) +"'";
             }
-            DataView dv = dataView(sql.ToString());
-            return dv;
+            return dataView(sql);
         }
 
         /// <summary>
@@ -409,8 +407,7 @@ namespace CN.RALLANIX.DB
         public DataView getCheciID(string checiid)
         {
             string sql = "Select  lineid,traintype,shifa,zhongdian from T_TrainInfo where lineid like '%" + SafeSql(checiid) + "%' and flag=2 ";
-            DataView dv = dataView(sql);
-            return dv;
+            return dataView(sql);
         }
 
         /// <summary>
@@ -423,22 +420,19 @@ namespace CN.RALLANIX.DB
             {
                 sql = sql + " and lineid='" + SafeSql(lineid) + "'";
             }
-            DataView dv = dataView(sql);
-            return dv;
+            return dataView(sql);
         }
 
         public DataView getPersonCheciSub(string lineid)
         {
             string sql = "Select top 1 lineid,traintype,shifa,zhongdian,proctime,prockilo from T_TrainInfo where lineid='" + SafeSql(lineid) + "' and flag=2 ";
-            DataView dv = dataView(sql);
-            return dv;
+            return dataView(sql);
         }
 
         public DataView getDAreaNameByPinyin(string pinyin)
         {
             string sql = "Select  area_name from T_TrainArea where area_pinyin='" + SafeSql(pinyin) + "'";
-            DataView dv = dataView(sql);
-            return dv;
+            return dataView(sql);
         }
 
         /// <summary>
@@ -447,16 +441,13 @@ namespace CN.RALLANIX.DB
         /// </summary>
         public DataView getCheciDetail(string checiid)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder("SELECT lineid,area_id,area_name,seqNumber,comeriqi,cometime,gotime,proctime,prockilo FROM T_LineInfo A INNER JOIN T_TrainArea B ON A.Area_ID = B.ID where lineid='" + SafeSql(checiid) + "' order by seqnumber ");
-            DataView dv = dataView(sb.ToString());
-            return dv;
+            return dataView("SELECT lineid,area_id,area_name,seqNumber,comeriqi,cometime,gotime,proctime,prockilo FROM T_LineInfo A INNER JOIN T_TrainArea B ON A.Area_ID = B.ID where lineid='" + SafeSql(checiid) + "' order by seqnumber ");
         }
 
         public DataView getProvice()
         {
             string sql = "Select  id,provicename from t_provice ";
-            DataView dv = dataView(sql);
-            return dv;
+            return dataView(sql);
         }
 
         public string getProviceName(string provid)
@@ -476,9 +467,7 @@ namespace CN.RALLANIX.DB
 
         public DataView getProviceZhan(string provicename)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder("SELECT  id,area_name,area_pinyin FROM T_TrainArea where  area_provice='" + SafeSql(provicename) + "' order by area_pinyin ");
-            DataView dv = dataView(sb.ToString());
-            return dv;
+            return dataView("SELECT  id,area_name,area_pinyin FROM T_TrainArea where  area_provice='" + SafeSql(provicename) + "' order by area_pinyin ");
         }
 
         /// <summary>
@@ -487,15 +476,12 @@ namespace CN.RALLANIX.DB
         public DataView getDTrainType()
         {
             string sql = "Select distinct traintype from t_traininfo  ";
-            DataView dv = dataView(sql);
-            return dv;
+            return dataView(sql);
         }
 
         public DataView getAllLineID(string traintype)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder("SELECT lineid,shifa,zhongdian FROM t_traininfo where  traintype='" + SafeSql(traintype) + "' order by lineid ");
-            DataView dv = dataView(sb.ToString());
-            return dv;
+            return dataView("SELECT lineid,shifa,zhongdian FROM t_traininfo where  traintype='" + SafeSql(traintype) + "' order by lineid ");
         }
 
         private static string SafeSql(string value)

@@ -54,12 +54,12 @@ namespace CN.RALLANIX.DB
 		/// <param name="day">保存天数</param>
 		public void VldUserLogin(string strUserName,string strPassWord,int day)
 		{
-			DataView dv=(DataView)Vld_User(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
+			DataView dv=Vld_User(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(dv.Count>0)
 			{
 				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("username",dv[0]["mem_Name"].ToString()));
 				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("usercode",dv[0]["stat_Code"].ToString()));
-				if(!Int32.Equals(day,0))
+				if(day!=0)
 				{
 					HttpContext.Current.Response.Cookies["username"].Expires=DateTime.Now.AddDays(day+30);
 					HttpContext.Current.Response.Cookies["usercode"].Expires=DateTime.Now.AddDays(day+30);
@@ -74,7 +74,7 @@ namespace CN.RALLANIX.DB
 
 		public void VldAminLogin(string strUserName,string strPassWord)
 		{
-			DataView dv=(DataView)Vld_Admin(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
+			DataView dv=Vld_Admin(StringUtil.InputText(strUserName,10),StringUtil.InputText(strPassWord,20));
 			if(dv.Count>0)
 			{
 				HttpContext.Current.Response.Cookies.Add(UsersInfo.NewCookie("memhashKey",dv[0][0].ToString()));

@@ -136,7 +136,7 @@ namespace CN.RALLANIX.DB
 				{
 					int k=j*9;
                     TrainInfo ti = new TrainInfo();
-                    if(!ti.blnTrainLine(tokens[k].ToString()))
+                    if(!ti.blnTrainLine(tokens[k]))
                     {
                         string fileName=CheciFileName(tokens[k]);
                         text=fileC.ReaderFileData("huochedata\\checi\\"+fileName+".htm");
@@ -232,8 +232,6 @@ namespace CN.RALLANIX.DB
         #region 从火车网上获取信息操作
         public void UpdateTrainInfo(string checi)
         {
-            FileControl fcontrol=new FileControl();
-            
             string page,url;
             int getHtmlTimes=0;
             url="http://search.huochepiao.com/chaxun/resultc.asp?txtCheCi="+checi;
@@ -259,7 +257,6 @@ namespace CN.RALLANIX.DB
             string lineID="";
             int kilo=0;
             string firstGoTime="";
-           FileControl fcontrol=new FileControl();
            string text=gr.ReplaceEnterSpace(traininfo);
            try
            {
@@ -279,7 +276,7 @@ namespace CN.RALLANIX.DB
             toarea=StringUtil.GetContent(text,"到达站</td><tdalign=center>","</td><tdheight=18align=centerbgcolor=#e2e2e2>硬座",2);
             
            }
-           catch(Exception e1)
+           catch(Exception)
            {
                EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误车次"+lineID, EventLogType.Warning);
                return ;
@@ -316,7 +313,7 @@ namespace CN.RALLANIX.DB
                     {
                         proctime=jisuanRiqi(firstGoTime,goTime,getHourMinute(runTime),out riqi);
                     }
-                    tt.LineInfo_Insert(lineID,zhanName,Convert.ToInt32(seqNumber),comeTime,goTime,runTime,Convert.ToInt32(stopKilo),riqi,0,0,0,0);
+                    tt.LineInfo_Insert(lineID,zhanName,seqNumber,comeTime,goTime,runTime,Convert.ToInt32(stopKilo),riqi,0,0,0,0);
                      doZhan(zhanName);
                 }
             }

@@ -48,12 +48,7 @@ namespace CN.RALLANIX.DB
        /// <param name="gwname"></param>
        private string GetGWID(string gwname)
        {
-           string gwid = "0";
-         
-          
-
-           gwid = ExecuteScalar("select [id]  from gw_content  where gw_name='" + SqlSafe.Text(gwname) + "'").ToString();
-           return gwid;
+           return ExecuteScalar("select [id]  from gw_content  where gw_name='" + SqlSafe.Text(gwname) + "'").ToString();
        }
 
        /// <summary>
@@ -62,12 +57,7 @@ namespace CN.RALLANIX.DB
        /// <param name="gwclassid"></param>
        public string GetClassName(string gwclassid)
        {
-           string gwid = "0";
-
-
-
-           gwid = ExecuteScalar("select className  from gw_class  where class_id=" + SqlSafe.Number(gwclassid) + " ").ToString();
-           return gwid;
+           return ExecuteScalar("select className  from gw_class  where class_id=" + SqlSafe.Number(gwclassid) + " ").ToString();
        }
 
        /// <summary>
@@ -76,12 +66,7 @@ namespace CN.RALLANIX.DB
        /// <param name="gwclassid"></param>
        private string GetClassMemo(string gwclassid)
        {
-           string gwid = "0";
-
-
-
-           gwid = ExecuteScalar("select classMemo  from gw_class  where class_id=" + SqlSafe.Number(gwclassid) + " ").ToString();
-           return gwid;
+           return ExecuteScalar("select classMemo  from gw_class  where class_id=" + SqlSafe.Number(gwclassid) + " ").ToString();
        }
 
        /// <summary>
@@ -90,12 +75,7 @@ namespace CN.RALLANIX.DB
        /// <param name="gwclassid"></param>
        private string GetClassSort(string gwclassid)
        {
-           string gwid = "0";
-
-
-
-           gwid = ExecuteScalar("select classsort  from gw_class  where class_id=" + SqlSafe.Number(gwclassid) + " ").ToString();
-           return gwid;
+           return ExecuteScalar("select classsort  from gw_class  where class_id=" + SqlSafe.Number(gwclassid) + " ").ToString();
        }
 
         /// <summary>
@@ -135,7 +115,6 @@ namespace CN.RALLANIX.DB
 
             gw_url = addHttp(gw_url);
             gw_other = gw_other.Trim();
-            COM.CYVEVEX.COMP.Hz2Py hz = new COM.CYVEVEX.COMP.Hz2Py();
             ExecuteSqlWithTransaction("Update gw_content set gw_name='" + SqlSafe.Text(gw_name) + "',gw_url='" + SqlSafe.Text(gw_url) + "',gw_dl='" + SqlSafe.Text(gw_dl) + "',gw_800='" + SqlSafe.Text(gw_800) + "', gw_dl2='" + SqlSafe.Text(gw_dl2) + "',gw_memo='" + SqlSafe.Text(gw_memo) + "',gw_other='" + SqlSafe.Text(gw_other) + "',gw_classid='" + SqlSafe.Text(gw_classid) + "' where id=" + SqlSafe.Number(gw_id) + "" );
            
         }
@@ -178,15 +157,13 @@ namespace CN.RALLANIX.DB
             {
                 sqlStr = sqlStr + " and class_id=" + SqlSafe.Number(gw_classid) + " ";
             }
-            DataView dv = dataView(sqlStr);
-            return dv;
+            return dataView(sqlStr);
         }
 
         public DataView getGWContentList(string gw_classid)
         {
             string sqlStr = "Select  * from gw_content  where gw_classid=" + SqlSafe.Number(gw_classid) + " ";
-            DataView dv = dataView(sqlStr);
-            return dv;
+            return dataView(sqlStr);
         }
 
 

@@ -173,7 +173,7 @@ namespace COM.CYVEVEX.DB
                 ti = new TrainInfo();
                 // A train's own timetable file is read only when blnTrainLine returns false for
                 // its number.
-                if (!ti.blnTrainLine(tokens[i1].ToString()))
+                if (!ti.blnTrainLine(tokens[i1]))
                 {
                     // In file names "/" becomes "-", so a train number such as "K1/K2" is read
                     // from "K1-K2.htm". A missing or unreadable file skips just that train.
@@ -303,7 +303,6 @@ namespace COM.CYVEVEX.DB
 
         public void UpdateTrainInfo(string checi)
         {
-            FileControl fc = new FileControl();
             string page, url;
             int n = 0;
             // The train number goes into the query string as given. The page is requested again,
@@ -323,7 +322,6 @@ namespace COM.CYVEVEX.DB
         {
             string strTime, from, to, shifazhan, daodazhan, traintype, riqi, lineID = "";
             string firstGoTime = "";
-            FileControl fc = new FileControl();
             int procKilo;
             string trainOrg = gr.ReplaceEnterSpace(traininfo);
             try
@@ -761,12 +759,12 @@ namespace COM.CYVEVEX.DB
                     strB.Append("<tr bgcolor='#ffffff' onMouseOver=\" this.bgColor='#eeeeee';\" onMouseOut=\"this.bgColor='#ffffff';\">");
                     strB.Append("<td align='center' height='21'><a href=\"../checi/" + HttpUtility.HtmlEncode(fileName) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["lineid"].ToString()) + "</a></td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["traintype"].ToString()) + "</td>");
-                    strB.Append("<td align='center' height='21'><a href=\"../chezhan/" + HttpUtility.HtmlEncode(Convert.ToString(ti.getZhanID(dv2[j]["shifa"].ToString()))) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["shifa"].ToString()) + "</td>");
+                    strB.Append("<td align='center' height='21'><a href=\"../chezhan/" + HttpUtility.HtmlEncode(ti.getZhanID(dv2[j]["shifa"].ToString())) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["shifa"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["shifatime"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["area_name"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["comeriqi"].ToString()) + HttpUtility.HtmlEncode(dv2[j]["cometime"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["gotime"].ToString()) + "</td>");
-                    strB.Append("<td align='center' height='21'><a href=\"../chezhan/" + HttpUtility.HtmlEncode(Convert.ToString(ti.getZhanID(dv2[j]["zhongdian"].ToString()))) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["zhongdian"].ToString()) + "</td>");
+                    strB.Append("<td align='center' height='21'><a href=\"../chezhan/" + HttpUtility.HtmlEncode(ti.getZhanID(dv2[j]["zhongdian"].ToString())) + ".html\">" + HttpUtility.HtmlEncode(dv2[j]["zhongdian"].ToString()) + "</td>");
                     strB.Append("<td align='center' height='21'>" + HttpUtility.HtmlEncode(dv2[j]["zhongdaotime"].ToString()) + "</td>");
                     strB.Append("</tr>");
                 }
