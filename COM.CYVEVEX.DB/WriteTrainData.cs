@@ -320,7 +320,7 @@ namespace COM.CYVEVEX.DB
         }
         public void readFromTrainOrg(string traininfo, string filename)
         {
-            string strTime, from, to, shifazhan, daodazhan, traintype, riqi, lineID = "";
+            string procTime, shifaTime, zhongdaoTime, shifazhan, daodazhan, traintype, riqi, lineID = "";
             string firstGoTime = "";
             int procKilo;
             string trainOrg = gr.ReplaceEnterSpace(traininfo);
@@ -334,9 +334,9 @@ namespace COM.CYVEVEX.DB
                     EventLogFactory.WriteEntry("writeTrainData:readFromTrainOrg", "错误文件名" + filename, EventLogType.FailureAudit);
                     return;
                 }
-                strTime = StringUtil.GetContent(trainOrg, "运行时间</td><tdalign=centerbgcolor=#ffffff>", "</td><tdrowspan=5align=center>", 2);
-                from = StringUtil.GetContent(trainOrg, "发车时间</td><tdalign=center>", "</td><tdalign=centerbgcolor=#e2e2e2>到站时间", 2);
-                to = StringUtil.GetContent(trainOrg, "到站时间</td><tdalign=center>", "</td><tdheight=18align=centerbgcolor=#e2e2e2>硬卧上", 2);
+                procTime = StringUtil.GetContent(trainOrg, "运行时间</td><tdalign=centerbgcolor=#ffffff>", "</td><tdrowspan=5align=center>", 2);
+                shifaTime = StringUtil.GetContent(trainOrg, "发车时间</td><tdalign=center>", "</td><tdalign=centerbgcolor=#e2e2e2>到站时间", 2);
+                zhongdaoTime = StringUtil.GetContent(trainOrg, "到站时间</td><tdalign=center>", "</td><tdheight=18align=centerbgcolor=#e2e2e2>硬卧上", 2);
                 traintype = StringUtil.GetContent(trainOrg, "类型</td><tdalign=center>", "</td><tdalign=centerbgcolor=#e2e2e2>全程", 2);
                 procKilo = Convert.ToInt32(StringUtil.GetContent(trainOrg, "全程</td><tdalign=center>", "公里</td><tdheight=18align=centerbgcolor=#e2e2e2>硬卧下", 2));
                 shifazhan = StringUtil.GetContent(trainOrg, "#e2e2e2>始发站</td><tdalign=center>", "</td><tdalign=centerbgcolor=#e2e2e2>到达站", 2);
@@ -354,7 +354,7 @@ namespace COM.CYVEVEX.DB
             // fully compacted text.
             string stopTable = StringUtil.GetContent(gr.ReplaceEnter(traininfo), tableStart, tableEnd, 2);
             string[] rows = Regex.Split(stopTable, "</tr>", RegexOptions.IgnoreCase);
-            TrainInfo ti = new TrainInfo(0, 0, 0, 0, procKilo, lineID, traintype, from, to, strTime, shifazhan, daodazhan, 2);
+            TrainInfo ti = new TrainInfo(0, 0, 0, 0, procKilo, lineID, traintype, shifaTime, zhongdaoTime, procTime, shifazhan, daodazhan, 2);
             ti.DanTrainInfo_Insert();
             // Index 0 is the header row, so stop rows start at 1. Empty pieces after the last
             // "</tr>" are skipped.
